@@ -1,0 +1,622 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using Aspose.Email.Clients.Imap;
+using System.IO;
+using SautinSoft;
+using winForms = System.Windows.Forms;
+
+namespace EMLConverterWizard
+{
+    public partial class MainWindow : Form
+    {
+        /// <summary>
+        /// Runs the conversion for mode 2 over the selected folder tree, then reports completion
+        /// and opens the output folder in Explorer. Any exception is shown as a plain message box
+        /// and the buttons stay as they were, since EnableButton is only reached on success.
+        /// </summary>
+        private void ExportToPDF()
+        {
+            try
+            {
+                // The first argument picks the output format; the other Export methods differ
+                // mainly in this number (1 text, 2 PDF, 3 DOC, 4 DOCX, 5, 6, 7, 8, 12 PST) and in
+                // the wording of the notice.
+                this.ReadFolderStructure(2, null, null, this.TxtDestinationDirectory.Text, "", "");
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                // The path is captured before the message boxes because they block until
+                // dismissed, and Explorer is opened with the untrimmed text even though the notice
+                // shows the trimmed one.
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
+                // The second notice appears only when flagForConversion is set, so a run can end
+                // with one box or two.
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                // Explorer is opened only if the folder exists, so a run that wrote nothing does
+                // not open an arbitrary location.
+                if (System.IO.Directory.Exists(outputFolder))
+                {
+                    Process process = Process.Start("explorer", outputFolder);
+                }
+            }
+            catch (Exception exception)
+            {
+                DialogResult result3 = MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same flow as ExportToPDF with mode 1.
+        /// </summary>
+        private void ExportToText()
+        {
+            try
+            {
+                this.ReadFolderStructure(1, null, null, this.TxtDestinationDirectory.Text, "","");
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                if (System.IO.Directory.Exists(outputFolder))
+                {
+                    Process process = Process.Start("explorer", outputFolder);
+                }
+            }
+            catch (Exception exception)
+            {
+                DialogResult result3 = MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same flow as ExportToPDF with mode 5.
+        /// </summary>
+        private void ExportToPDFH()
+        {
+            try
+            {
+                this.ReadFolderStructure(5, null, null, this.TxtDestinationDirectory.Text, "", "");
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                TopMostMessageBox.Show(str, this.fileOutputFolder);
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                if (System.IO.Directory.Exists(outputFolder))
+                {
+                    Process process = Process.Start("explorer", outputFolder);
+                }
+            }
+            catch (Exception exception)
+            {
+                DialogResult result = winForms.MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same flow as ExportToPDF with mode 6.
+        /// </summary>
+        private void ExportToPDFS()
+        {
+            try
+            {
+                this.ReadFolderStructure(6, null, null, this.TxtDestinationDirectory.Text, "", "");
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                TopMostMessageBox.Show(str, this.fileOutputFolder);
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                if (System.IO.Directory.Exists(outputFolder))
+                    Process.Start("explorer", outputFolder);
+            }
+            catch (Exception exception)
+            {
+                DialogResult result = winForms.MessageBox.Show(exception.Message);
+            }
+        }
+
+
+        /// <summary>
+        /// Word-based export: starts a UseOffice Word session before walking the folders (mode 7)
+        /// and closes it afterwards.
+        /// </summary>
+        private void ExportToPDF_Word()
+        {
+            try
+            {
+                // Each run builds a fresh UseOffice instance; if construction throws, office keeps
+                // its previous value and the next step may fail silently.
+                try { office = new UseOffice(); office.Serial = "YOUR-USEOFFICE-SERIAL"; } catch { }
+
+                try
+                {
+                    int init = office.InitWord();
+                    // A return code of 4 means no usable Word engine was found; the export stops
+                    // here, before any folder is read, and the buttons are not re-enabled.
+                    if (init == 4)
+                    {
+                        string str_messaage = "Please make sure MS Office/WordViewer/LibreOffice is installed on your system,before generating pdf file !!!";
+                        TopMostMessageBox.Show(str_messaage, this.fileOutputFolder);
+                        return;
+                    }
+                }
+                catch
+                {
+                }
+                ReadFolderStructure(7, null, null, this.TxtDestinationDirectory.Text, "", "");
+                // CloseWord runs only after ReadFolderStructure returns normally; if it throws,
+                // the outer catch skips this and the Word session stays open.
+                try
+                {
+                    office.CloseWord();
+                }
+                catch { }
+
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                if (System.IO.Directory.Exists(outputFolder))
+                {
+                    Process process = Process.Start("explorer", outputFolder);
+                }
+            }
+            catch (Exception exception)
+            {
+                winForms.MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same Word-based flow as ExportToPDF_Word but with mode 8.
+        /// </summary>
+        private void ExportToPDF_ToText()
+        {
+            try
+            {
+                try { office = new UseOffice(); office.Serial = "YOUR-USEOFFICE-SERIAL"; } catch { }
+
+                try
+                {
+                    int init = office.InitWord();
+                    if (init == 4)
+                    {
+                        string str_messaage = "Please make sure MS Office/WordViewer/LibreOffice is installed on your system,before generating pdf file !!!";
+                        DialogResult initResult = TopMostMessageBox.Show(str_messaage, this.fileOutputFolder);
+                        return;
+                    }
+                }
+                catch
+                {
+                }
+                ReadFolderStructure(8, null, null, this.TxtDestinationDirectory.Text, "", "");
+                try
+                {
+                    office.CloseWord();
+                }
+                catch { }
+
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                TopMostMessageBox.Show(str, this.fileOutputFolder);
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                if (System.IO.Directory.Exists(outputFolder))
+                {
+                    Process process = Process.Start("explorer", outputFolder);
+                }
+            }
+            catch (Exception exception)
+            {
+                DialogResult result = winForms.MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same flow as ExportToPDF with mode 12; the notice mentions PST format.
+        /// </summary>
+        private void ExportToPST()
+        {
+            try
+            {
+                this.ReadFolderStructure(12, null, null, this.TxtDestinationDirectory.Text,"","");
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str = str + "has been successfully saved in PST format to " + this.TxtDestinationDirectory.Text.Trim();
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                if (System.IO.Directory.Exists(outputFolder))
+                {
+                    Process.Start("explorer", outputFolder);
+                }
+            }
+            catch (Exception exception)
+            {
+                DialogResult result3 = winForms.MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same flow as ExportToPDF with mode 4.
+        /// </summary>
+        private void ExportToDOCX()
+        {
+            try
+            {
+                this.ReadFolderStructure(4, null, null, this.TxtDestinationDirectory.Text, "","");
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                if (System.IO.Directory.Exists(outputFolder))
+                {
+                    Process.Start("explorer", outputFolder);
+                }
+            }
+            catch (Exception exception)
+            {
+                DialogResult result3 = winForms.MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        /// Same flow as ExportToPDF with mode 3.
+        /// </summary>
+        private void ExportToDOC()
+        {
+            try
+            {
+                this.ReadFolderStructure(3, null, null, this.TxtDestinationDirectory.Text, "","");
+                string str;
+                if (!this.flagToProcessSubFolder)
+                {
+                    str = "Email files from the folder ";
+                }
+                else
+                {
+                    str = "Email files from the folder and sub folders ";
+                }
+                str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
+                string outputFolder = this.TxtDestinationDirectory.Text;
+                this.EnableButton();
+                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
+                if (this.flagForConversion)
+                {
+                    string str2 = "Convertion successfully completed.";
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                }
+                if (System.IO.Directory.Exists(outputFolder))
+                {
+                    Process process = Process.Start("explorer", outputFolder);
+                }
+            }
+            catch (Exception exception)
+            {
+                winForms.MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        /// Despite its name this returns the part before the last backslash, i.e. the parent path;
+        /// "C:\a\b.eml" gives "C:\a". Input without a backslash is returned unchanged, and null
+        /// input throws.
+        /// </summary>
+        private string GetFileName(string inputString)
+        {
+            string str;
+            int length = inputString.LastIndexOf(@"\");
+            if (length != -1)
+            {
+                str = inputString.Substring(0, length);
+                return str;
+            }
+            str = inputString;
+            return str;
+        }
+
+        /// <summary>
+        /// While the worker thread is alive, closing is always cancelled after a notice. Otherwise
+        /// the user is asked to confirm, and on Yes every process whose name contains "wordpad" is
+        /// killed.
+        /// </summary>
+        private void Converting_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            try
+            {
+                string str;
+                MessageBoxButtons buttons;
+                DialogResult result;
+                Process[] processes;
+                int i;
+                Process process;
+                string str2;
+                try
+                {
+                    if ((this.threadCount != null) && this.threadCount.IsAlive)
+                    {
+                        if (this.threadCount != null)
+                        {
+                            // The worker is suspended so it makes no progress while the modal
+                            // notice is open, and resumed right after.
+                            this.threadCount.Suspend();
+                        }
+                        str = "Please Wait For Completion Of Process";
+                        buttons = MessageBoxButtons.OK;
+                        DialogResult result2 = winForms.MessageBox.Show(str, this.fileOutputFolder, buttons, MessageBoxIcon.Exclamation);
+                        if (this.threadCount != null)
+                        {
+                            this.threadCount.Resume();
+                        }
+                        e.Cancel = true;
+                        return;
+                    }
+                }
+                catch { }
+
+
+                // This prompt is reached whenever no live worker thread is found, including after
+                // a finished conversion, so every close asks for confirmation.
+                str = "Conversion Still Under Process.Do You want to Exit!";
+                buttons = MessageBoxButtons.YesNo;
+                result = winForms.MessageBox.Show(str, this.fileOutputFolder, buttons, MessageBoxIcon.Question);
+                if (result == DialogResult.Yes)
+                {
+                    // Matching is by lowercase substring, so any process with "wordpad" in its
+                    // name is killed, not only ones this program started.
+                    processes = Process.GetProcesses();
+                    for (i = 0; i < processes.Length; i++)
+                    {
+                        process = processes[i];
+                        str2 = process.ProcessName.ToLower();
+                        if (str2.Contains("wordpad"))
+                        {
+                            process.Kill();
+                        }
+                    }
+                }
+                else
+                {
+                    e.Cancel = true;
+                }
+            }
+            catch { }
+            
+            
+        }
+
+        private void TxtDestinationDirectory_TextChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void lblStatus_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void TtvSelectEmailFolder_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Checked: the output goes next to the source, using the parent of strSourceDirectory.
+        /// Unchecked: a new timestamped folder on the Desktop is proposed and Browse is enabled
+        /// again.
+        /// </summary>
+        private void ChkExistingFolder_CheckedChanged(object sender, EventArgs e)
+        {
+            if (this.ChkExistingFolder.Visible)
+            {
+                if (this.ChkExistingFolder.Checked)
+                {
+                    int length = this.strSourceDirectory.ToString().LastIndexOf(@"\");
+                    if (length != -1)
+                    {
+                        this.TxtDestinationDirectory.Text = this.strSourceDirectory.Substring(0, length);
+                    }
+                    else
+                    {
+                        this.TxtDestinationDirectory.Text = this.strSourceDirectory;
+                    }
+                    this.outputFileName = "";
+                    this.BtnBrowse.Enabled = false;
+                }
+                else
+                {
+                    DateTime now = DateTime.Now;
+                    // Dots replace colons because colons are not allowed in Windows folder names;
+                    // for example "05-03-24 14.07.09".
+                    string str = now.ToString("dd-MM-yy HH.mm.ss");
+                    string str2 = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    str2 = str2 + @"\EMailBackupTool_Output_" + str;
+                    this.TxtDestinationDirectory.Text = str2;
+                    this.outputFileName = "";
+                    this.BtnBrowse.Enabled = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the manual from the current working directory and blocks the UI thread until the
+        /// viewer exits, then refreshes button and visibility state. Missing file or launch errors
+        /// are ignored.
+        /// </summary>
+        private void lnkHelp_LinkClicked(object sender, EventArgs e)
+        {
+            try
+            {
+                if (File.Exists("User_Manual.pdf"))
+                {
+                    Process process = Process.Start("User_Manual.pdf", this.helpArguments);
+                    // If the file is handed to a viewer that is already running, Process.Start may
+                    // return null and this throws, which the empty catch swallows.
+                    process.WaitForExit();
+                    bool flag = this.CheckAndEnableDisable();
+                    bool flag2 = this.CheckTheAppVisibilityStatus();
+                }
+            }
+            catch { }
+        }
+
+        private void lnkOnlineHelp_OnClick(object sender, EventArgs e)
+        {
+            Process process = Process.Start(new ProcessStartInfo("User_Manual.pdf"));
+        }
+
+        /// <summary>
+        /// The first call creates the root node from strSource and selects it. Later calls add
+        /// under treeNodes, which must then be non-null. tmpNode always holds the node just added.
+        /// </summary>
+        public void Add1(TreeNode treeNodes, string strSource, int iImage, int yImage)
+        {
+            this.lblStatus.Text = strSource + " is Selected";
+            if (this.TtvSelectEmailFolder.Nodes.Count == 0)
+            {
+                this.tmpNode = this.TtvSelectEmailFolder.Nodes.Add(strSource, strSource, iImage, yImage);
+                this.TtvSelectEmailFolder.SelectedNode = this.TtvSelectEmailFolder.Nodes[0];
+                this.TtvSelectEmailFolder.Focus();
+            }
+            else
+            {
+                this.tmpNode = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
+            }
+            this.TtvSelectEmailFolder.ExpandAll();
+        }
+
+        /// <summary>
+        /// Recursively adds each IMAP folder under folderName to node, labelled "Name (count)".
+        /// Child folders are added to the same node, so the tree stays flat. Setting flagBrowse
+        /// stops the walk at the next folder visited, and errors on a single folder skip only that
+        /// folder.
+        /// </summary>
+        private void fillChildNodes(string folderName, TreeNode node)
+        {
+            try
+            {
+                ImapFolderInfoCollection fic = this.client.ListFolders(folderName, true);
+                foreach (ImapFolderInfo fi in fic)
+                {
+                    try
+                    {
+                        if (flagBrowse)
+                        {
+                            return;
+                        }
+                        int i = 0;
+                        ImapFolderInfo folderinfo = this.client.GetFolderInfo(fi.Name);
+                        string str = folderinfo.Name + " (" + folderinfo.TotalMessageCount + ")";
+                        this.AddTreeNode(str, node, ref i, str);
+                        this.fillChildNodes(fi.Name, node);
+                    }
+                    catch { }
+                }
+            }
+            catch { }
+        }
+    }
+}
