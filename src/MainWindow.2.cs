@@ -1,7 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.Configuration;
 using System.Diagnostics;
+using System.Threading;
 using System.Windows.Forms;
+using Aspose.Email;
+using Aspose.Email.Clients.Exchange;
 using Aspose.Email.Clients.Imap;
+using Aspose.Email.Mapi;
+using Aspose.Email.Storage.Pst;
+using Domino;
 using System.IO;
 using SautinSoft;
 using winForms = System.Windows.Forms;
@@ -493,6 +501,7 @@ namespace EMLConverterWizard
 
         private void TxtDestinationDirectory_TextChanged(object sender, EventArgs e)
         {
+            this.CheckAndEnableDisable();
         }
 
         private void lblStatus_Click(object sender, EventArgs e)
@@ -501,6 +510,7 @@ namespace EMLConverterWizard
 
         private void TtvSelectEmailFolder_Click(object sender, EventArgs e)
         {
+            this.CheckAndEnableDisable();
         }
 
         /// <summary>
@@ -617,6 +627,313 @@ namespace EMLConverterWizard
                 }
             }
             catch { }
+        }
+            private bool flagToProcessSubFolder;
+        private bool flagForConversion;
+        private bool flagBrowse;
+        private string fileOutputFolder = "EML Converter Wizard";
+        private string strSourceDirectory = "";
+        private string outputFileName = "";
+        private string helpArguments = "";
+        private Thread threadCount;
+        private TreeNode tmpNode;
+        private UseOffice office = new UseOffice();
+        private ImapClient client;
+        private StreamWriter logFile;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Picks a local folder of .eml files as the source and shows it with its sub folders.
+        /// Paths keep the code's backslashes.
+        /// </summary>
+        private void btnSourceBrowse_Click(object sender, EventArgs e)
+        {
+            if (this.folderBrowserDialog.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            this.flagBrowse = true;
+            this.DropSource();
+            this.strSourceDirectory = this.folderBrowserDialog.SelectedPath.Replace('/', '\\');
+            this.Add1(null, this.strSourceDirectory, 0, 0);
+            this.AddSubFolders(this.tmpNode, this.strSourceDirectory);
+            this.lblStatus.Text = this.strSourceDirectory + " is Selected";
+            this.CheckTheAppVisibilityStatus();
+            this.CheckAndEnableDisable();
+        }
+
+        private void AddSubFolders(TreeNode node, string folder)
+        {
+            foreach (string subFolder in Directory.GetDirectories(folder))
+            {
+                this.Add1(node, Path.GetFileName(subFolder), 0, 0);
+                this.AddSubFolders(this.tmpNode, subFolder);
+            }
+        }
+
+        /// <summary>
+        /// Logs in to the IMAP account and shows its folders; a refused login or an unreachable
+        /// server is reported and leaves the tree empty.
+        /// </summary>
+        private void btnConnect_Click(object sender, EventArgs e)
+        {
+            this.flagBrowse = false;
+            this.DropSource();
+            try
+            {
+                this.client = new ImapClient(this.txtServer.Text.Trim(), int.Parse(this.txtPort.Text), this.txtUser.Text.Trim(), this.txtPassword.Text);
+            }
+            catch (Exception exception)
+            {
+                winForms.MessageBox.Show(exception.Message, this.fileOutputFolder);
+                return;
+            }
+            this.Add1(null, this.txtUser.Text.Trim() + "@" + this.txtServer.Text.Trim(), 0, 0);
+            this.fillChildNodes("", this.tmpNode);
+            this.CheckTheAppVisibilityStatus();
+            this.CheckAndEnableDisable();
+        }
+
+        private void DropSource()
+        {
+            if (this.client != null)
+            {
+                this.client.Dispose();
+            }
+            this.client = null;
+            this.strSourceDirectory = "";
+            this.TtvSelectEmailFolder.Nodes.Clear();
+        }
+
+        private void AddTreeNode(string text, TreeNode parent, ref int image, string key)
+        {
+            this.tmpNode = parent.Nodes.Add(key, text, image, image);
+        }
+
+        private void BtnBrowse_Click(object sender, EventArgs e)
+        {
+            if (this.folderBrowserDialog.ShowDialog() == DialogResult.OK)
+            {
+                this.TxtDestinationDirectory.Text = this.folderBrowserDialog.SelectedPath.Replace('/', '\\');
+            }
+        }
+
+        private void btnTarget_Click(object sender, EventArgs e)
+        {
+            if (this.c21ba6160fa573084624c7437999da1ea.ShowDialog() == DialogResult.OK)
+            {
+                this.cea70724068322cbc6be9108777d5b610.Text = this.c21ba6160fa573084624c7437999da1ea.FileName.Replace('/', '\\');
+            }
+        }
+
+        /// <summary>
+        /// ChkExistingFolder is offered only for a local source; Browse follows it.
+        /// </summary>
+        private bool CheckTheAppVisibilityStatus()
+        {
+            this.ChkExistingFolder.Visible = this.client == null && this.strSourceDirectory.Length > 0;
+            this.BtnBrowse.Enabled = !(this.ChkExistingFolder.Visible && this.ChkExistingFolder.Checked);
+            return this.ChkExistingFolder.Visible;
+        }
+
+        /// <summary>
+        /// Convert is enabled when a source folder is selected and the chosen format's output is
+        /// set: the output folder for Text, PDF, DOC and DOCX, the target for the others.
+        /// </summary>
+        private bool CheckAndEnableDisable()
+        {
+            TextBox output = this.cmbFormat.SelectedIndex < 4 ? this.TxtDestinationDirectory : this.cea70724068322cbc6be9108777d5b610;
+            this.BtnConvert.Enabled = this.TtvSelectEmailFolder.SelectedNode != null && output.Text.Trim().Length > 0;
+            return this.BtnConvert.Enabled;
+        }
+
+        private void EnableButton()
+        {
+            this.btnSourceBrowse.Enabled = this.btnConnect.Enabled = this.btnTarget.Enabled = this.BtnConvert.Enabled = true;
+            this.CheckTheAppVisibilityStatus();
+        }
+
+        /// <summary>
+        /// Opens the conversion log and runs the chosen format's flow on threadCount. Exchange
+        /// connects first, from the settings.
+        /// </summary>
+        private void BtnConvert_Click(object sender, EventArgs e)
+        {
+            if (!this.CheckAndEnableDisable())
+            {
+                return;
+            }
+            this.btnSourceBrowse.Enabled = this.btnConnect.Enabled = this.BtnBrowse.Enabled = this.btnTarget.Enabled = this.BtnConvert.Enabled = false;
+            this.CloseLogFile();
+            this.logFile = new StreamWriter(new FileStream(Path.Combine(Path.GetTempPath(), "EMLConverterWizard.log"), FileMode.Append, FileAccess.Write, FileShare.ReadWrite));
+            this.logFile.AutoFlush = true;
+            this.flagForConversion = this.ce5467cd99ac9ce6a6f0110cfc6f3d175 = this.caec23c48f31ed60339c3d1d149636fa5 = false;
+            this.c547d272cd9ffb8ecbe637b6580e7c445 = this.FolderName(this.TtvSelectEmailFolder.SelectedNode);
+            if (this.cmbFormat.SelectedIndex == 7)
+            {
+                try
+                {
+                    this.Client = new EWSClient(ConfigurationManager.AppSettings["ExchangeMailbox"], ConfigurationManager.AppSettings["ExchangeUser"], ConfigurationManager.AppSettings["ExchangePassword"]);
+                    this.c1fa92a1a4010fc39ea1ea6c7498362a3 = this.Client.GetMailboxInfo();
+                }
+                catch (Exception exception)
+                {
+                    winForms.MessageBox.Show(exception.Message, this.fileOutputFolder);
+                    this.EnableButton();
+                    return;
+                }
+            }
+            ThreadStart[] flows = { this.ExportToText, this.ExportToPDF_Word, this.ExportToDOC, this.ExportToDOCX, this.CreatePST, this.ConvertMessages, this.MailToDominoNsf, this.CreateFolder };
+            this.threadCount = new Thread(flows[this.cmbFormat.SelectedIndex]);
+            this.threadCount.Start();
+        }
+
+        /// <summary>
+        /// The source folder of a tree node: an IMAP folder's full name (none for the account
+        /// itself), or a local folder's last part.
+        /// </summary>
+        private string FolderName(TreeNode node)
+        {
+            if (this.client != null)
+            {
+                return node.Parent == null ? "" : node.Text.Substring(0, node.Text.LastIndexOf(" ("));
+            }
+            return node.Text.Substring(node.Text.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
+        }
+
+        /// <summary>
+        /// Writes each message of the node's folder (the selected one when node is null) in the
+        /// form that mode names, under path named after the folder; then, when
+        /// flagToProcessSubFolder is set, each child folder one level deeper. folderUri is the
+        /// Exchange folder and sourcePath the local folder of this level.
+        /// </summary>
+        private void ReadFolderStructure(int mode, TreeNode node, FolderInfo pstFolder, string path, string folderUri, string sourcePath)
+        {
+            bool top = node == null;
+            if (top)
+            {
+                node = this.TtvSelectEmailFolder.SelectedNode;
+                sourcePath = node.FullPath;
+                if (mode == 9)
+                {
+                    this.cf99c23aae3e2fb6e181b145d5611a184 = path;
+                    path += @"\TempEmlFolder";
+                }
+                if (mode == 11)
+                {
+                    folderUri = this.c1144b81f720ba28b90ba5a5964084dea.Uri;
+                }
+            }
+            string name = this.FolderName(node);
+            path = Path.Combine(path, name);
+            if (mode == 0)
+            {
+                pstFolder = pstFolder.AddSubFolder(name);
+            }
+            if (mode == 11 && !top)
+            {
+                folderUri = this.Client.CreateFolder(folderUri, name).Uri;
+            }
+            string extension = mode == 1 ? ".txt" : mode == 3 ? ".doc" : mode == 4 ? ".docx" : mode == 7 ? ".pdf" : mode == 9 ? ".eml" : "";
+            if (extension.Length > 0)
+            {
+                Directory.CreateDirectory(path);
+            }
+
+            List<Func<MailMessage>> messages = new List<Func<MailMessage>>();
+            if (this.client == null)
+            {
+                foreach (string file in Directory.GetFiles(sourcePath, "*.eml"))
+                {
+                    messages.Add(() => MailMessage.Load(file));
+                }
+            }
+            else if (name.Length > 0)
+            {
+                foreach (ImapMessageInfo info in this.client.ListMessages(name))
+                {
+                    if (this.ToGroupEmailAddressbyCondition(info))
+                    {
+                        messages.Add(() => this.client.FetchMessage(info.UniqueId));
+                    }
+                }
+            }
+
+            int index = 0;
+            foreach (Func<MailMessage> load in messages)
+            {
+                string fileName = "";
+                try
+                {
+                    MailMessage message = load();
+                    fileName = Path.Combine(path, this.CreateFileName(message, ++index, extension) + extension);
+                    string text = "From: " + message.From + "\r\nTo: " + message.To + "\r\nDate: " + message.Date + "\r\nSubject: " + message.Subject + "\r\n\r\n" + message.Body;
+                    if (mode == 1)
+                    {
+                        File.WriteAllText(fileName, text);
+                    }
+                    else if (mode == 3 || mode == 4 || mode == 7)
+                    {
+                        string html = fileName + ".html";
+                        File.WriteAllText(html, "<html><head><meta charset=\"utf-8\"></head><body><pre>" + System.Net.WebUtility.HtmlEncode(text) + "</pre></body></html>");
+                        int result = this.office.ConvertFile(html, fileName, mode == 3 ? UseOffice.eDirection.HTML_to_DOC : mode == 4 ? UseOffice.eDirection.HTML_to_DOCX : UseOffice.eDirection.HTML_to_PDF);
+                        File.Delete(html);
+                        if (result != 0)
+                        {
+                            throw new IOException("The office suite could not write " + fileName);
+                        }
+                    }
+                    else if (mode == 0)
+                    {
+                        pstFolder.AddMessage(MapiMessage.FromMailMessage(message));
+                    }
+                    else if (mode == 9)
+                    {
+                        message.Save(fileName);
+                    }
+                    else if (mode == 10)
+                    {
+                        this.c8d332ddcd460c952364557d8c4758ee1 = this.c0eb2ed39d36bb7a86eed288dd79d3857.CreateDocument();
+                        this.c8d332ddcd460c952364557d8c4758ee1.ReplaceItemValue("Subject", message.Subject);
+                        this.c8d332ddcd460c952364557d8c4758ee1.ReplaceItemValue("From", message.From);
+                        this.c8d332ddcd460c952364557d8c4758ee1.ReplaceItemValue("SendTo", message.To);
+                        this.c8d332ddcd460c952364557d8c4758ee1.ReplaceItemValue("PostedDate", message.Date);
+                        this.c8d332ddcd460c952364557d8c4758ee1.ReplaceItemValue("Body", message.Body);
+                        this.c8d332ddcd460c952364557d8c4758ee1.Save(true, false);
+                    }
+                    else if (mode == 11)
+                    {
+                        this.Client.AppendMessage(folderUri, message);
+                    }
+                    this.flagForConversion = true;
+                    this.logFile.WriteLine("Written: " + sourcePath + " #" + index + " " + fileName);
+                }
+                catch (Exception exception)
+                {
+                    this.caec23c48f31ed60339c3d1d149636fa5 = true;
+                    this.logFile.WriteLine("Failed: " + sourcePath + " #" + index + " " + fileName + ": " + exception.Message);
+                }
+            }
+
+            if (this.flagToProcessSubFolder)
+            {
+                foreach (TreeNode child in node.Nodes)
+                {
+                    this.ReadFolderStructure(mode, child, pstFolder, path, folderUri, Path.Combine(sourcePath, child.Text));
+                }
+            }
+            if (top)
+            {
+                this.ce5467cd99ac9ce6a6f0110cfc6f3d175 = true;
+                if (mode == 10)
+                {
+                    this.UpdateNsfProgress(-2);
+                }
+            }
         }
     }
 }

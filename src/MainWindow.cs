@@ -6,6 +6,8 @@ using System.Text.RegularExpressions;
 using Aspose.Email;
 using Aspose.Email.Mapi;
 using Aspose.Email.Clients;
+using Aspose.Email.Clients.Exchange;
+using Imap = Aspose.Email.Clients.Imap;
 using Aspose.Email.Storage.Pst;
 using System.IO.Compression;
 using System.Diagnostics;
@@ -17,6 +19,43 @@ namespace EMLConverterWizard
 {
 	public partial class MainWindow : System.Windows.Forms.Form
 	{
+		private int cf30ab92397ec0da4e514e66a39ea36d8;
+		private string c62a4c0b0f507e4c2de5efff120aec37d = "EML Converter Wizard";
+		private bool ce5467cd99ac9ce6a6f0110cfc6f3d175;
+		private bool caec23c48f31ed60339c3d1d149636fa5;
+		private string cf99c23aae3e2fb6e181b145d5611a184 = "";
+		private NotesSessionClass c8445e64ef292ab448a7267098b46d136;
+		private NotesDatabase c0eb2ed39d36bb7a86eed288dd79d3857;
+		private NotesDocument c8d332ddcd460c952364557d8c4758ee1;
+		private EWSClient Client;
+		private ExchangeMailboxInfo c1fa92a1a4010fc39ea1ea6c7498362a3;
+		private ExchangeFolderInfo c1144b81f720ba28b90ba5a5964084dea;
+		private string c547d272cd9ffb8ecbe637b6580e7c445;
+		private string cec476da94c4d65b941fdc773146d1a21;
+		private PersonalStorage c7ff845c2b78623ebb7bf802952a6a57b;
+
+		/// <summary>
+		/// -1: the archive step starts; -2: it has finished.
+		/// </summary>
+		private void UpdateTgzProgress(int value)
+		{
+			lblStatus.Text = value == -1 ? "Creating the archive..." : "The archive has been created.";
+		}
+
+		/// <summary>
+		/// -1: the NSF database is being created; -2: it has been written.
+		/// </summary>
+		private void UpdateNsfProgress(int value)
+		{
+			lblStatus.Text = value == -1 ? "Creating the NSF database..." : "The NSF database has been written.";
+		}
+
+		private void CloseLogFile()
+		{
+			if(logFile != null) logFile.Close();
+			logFile = null;
+		}
+
 		#region --To Group Email Address by condition
 		/// <summary>
 		/// Method ToGroupEmailAddressbyCondition
