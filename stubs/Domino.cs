@@ -23,7 +23,7 @@ namespace Domino
 
     public class NotesDatabase
     {
-        public string FilePath;
+        internal string FilePath;
 
         public NotesDatabase CreateFromTemplate(string server, string fileName, bool inherit, int maxSize)
         {

@@ -6,7 +6,7 @@ using Aspose.Email.Mapi;
 
 namespace Aspose.Email.Storage.Pst
 {
-    public enum FileFormatVersion { Ansi, Unicode }
+    public enum FileFormatVersion { Unicode }
 
     public class PersonalStorage : IDisposable
     {
