@@ -707,6 +707,8 @@ namespace EMLConverterWizard
             this.client = null;
             this.strSourceDirectory = "";
             this.TtvSelectEmailFolder.Nodes.Clear();
+            this.CheckTheAppVisibilityStatus();
+            this.CheckAndEnableDisable();
         }
 
         private void AddTreeNode(string text, TreeNode parent, ref int image, string key)

@@ -10,8 +10,7 @@ namespace EMLConverterWizard.Tests
     {
         static void EndedWithNotice(Ui ui, string target)
         {
-            Assert.Contains("EML Converter Wizard|Converting procedure has been finished.  Please verify the " + (ui.Get<ComboBox>("cmbFormat").Text == "Exchange" ? "path, " : "Destination Folder, ") + target, ui.Boxes);
-            Assert.DoesNotContain(ui.Boxes, box => box.StartsWith("|"));
+            Assert.Equal(new[] { "EML Converter Wizard|Converting procedure has been finished.  Please verify the " + (ui.Get<ComboBox>("cmbFormat").Text == "Exchange" ? "path, " : "Destination Folder, ") + target }, ui.Boxes);
         }
 
         static void HoldsEveryMessage(string text)
@@ -51,6 +50,20 @@ namespace EMLConverterWizard.Tests
                 HoldsEveryMessage(string.Concat(files.Select(name => File.ReadAllText(ui.Path_("eml", "TempEmlFolder", "src", name)))));
                 Assert.Equal("Creating the archive...", ui.Get<Label>("lblStatus").Text);
                 EndedWithNotice(ui, ui.Path_("eml"));
+            }
+        }
+
+        [Fact]
+        public void AnItemThatCannotBeWrittenAddsTheSecondNotice()
+        {
+            using (Ui ui = new Ui())
+            {
+                ui.LocalSource();
+                File.WriteAllText(ui.Path_("src", "long.eml"), Ui.Eml(new string('x', 300), "04 Mar 2026 10:00:00 +0000", "A name too long to write"));
+                ui.Convert("EML", ui.Path_("eml"));
+                Assert.Equal(3, ui.Files("eml", "TempEmlFolder", "src").Length);
+                Assert.Equal(2, ui.Boxes.Count);
+                Assert.Contains("temporary HTML files", ui.Boxes[1]);
             }
         }
 
