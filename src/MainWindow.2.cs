@@ -930,7 +930,9 @@ namespace EMLConverterWizard
             }
             if (top)
             {
+                // The walk has finished: the buttons come back on, for the flows of MainWindow.cs too.
                 this.ce5467cd99ac9ce6a6f0110cfc6f3d175 = true;
+                this.EnableButton();
                 if (mode == 10)
                 {
                     this.UpdateNsfProgress(-2);

@@ -35,6 +35,7 @@ namespace EMLConverterWizard.Tests
                 Assert.Equal(5, Regex.Matches(pst, "^Message in ", RegexOptions.Multiline).Count);
                 HoldsEveryMessage(pst);
                 EndedWithNotice(ui, ui.Path_("backup.pst"));
+                Assert.True(ui.Get<Button>("btnSourceBrowse").Enabled);
             }
         }
 
