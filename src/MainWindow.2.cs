@@ -204,14 +204,18 @@ namespace EMLConverterWizard
                 catch
                 {
                 }
-                ReadFolderStructure(7, null, null, this.TxtDestinationDirectory.Text, "", "");
-                // CloseWord runs only after ReadFolderStructure returns normally; if it throws,
-                // the outer catch skips this and the Word session stays open.
                 try
                 {
-                    office.CloseWord();
+                    ReadFolderStructure(7, null, null, this.TxtDestinationDirectory.Text, "", "");
                 }
-                catch { }
+                finally
+                {
+                    try
+                    {
+                        office.CloseWord();
+                    }
+                    catch { }
+                }
 
                 string str;
                 if (!this.flagToProcessSubFolder)
@@ -264,12 +268,18 @@ namespace EMLConverterWizard
                 catch
                 {
                 }
-                ReadFolderStructure(8, null, null, this.TxtDestinationDirectory.Text, "", "");
                 try
                 {
-                    office.CloseWord();
+                    ReadFolderStructure(8, null, null, this.TxtDestinationDirectory.Text, "", "");
                 }
-                catch { }
+                finally
+                {
+                    try
+                    {
+                        office.CloseWord();
+                    }
+                    catch { }
+                }
 
                 string str;
                 if (!this.flagToProcessSubFolder)
@@ -431,8 +441,8 @@ namespace EMLConverterWizard
 
         /// <summary>
         /// While the worker thread is alive, closing is always cancelled after a notice. Otherwise
-        /// the user is asked to confirm, and on Yes every process whose name contains "wordpad" is
-        /// killed.
+        /// the user is asked to confirm, and on Yes every process whose name contains "wordpad" and
+        /// that started after this program is killed.
         /// </summary>
         private void Converting_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -476,14 +486,14 @@ namespace EMLConverterWizard
                 result = winForms.MessageBox.Show(str, this.fileOutputFolder, buttons, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
-                    // Matching is by lowercase substring, so any process with "wordpad" in its
-                    // name is killed, not only ones this program started.
+                    // Matching is by lowercase substring; only processes with "wordpad" in their
+                    // name that started after this program are killed, not ones already open.
                     processes = Process.GetProcesses();
                     for (i = 0; i < processes.Length; i++)
                     {
                         process = processes[i];
                         str2 = process.ProcessName.ToLower();
-                        if (str2.Contains("wordpad"))
+                        if (str2.Contains("wordpad") && process.StartTime >= Process.GetCurrentProcess().StartTime)
                         {
                             process.Kill();
                         }
@@ -575,7 +585,11 @@ namespace EMLConverterWizard
 
         private void lnkOnlineHelp_OnClick(object sender, EventArgs e)
         {
-            Process process = Process.Start(new ProcessStartInfo("User_Manual.pdf"));
+            try
+            {
+                Process process = Process.Start(new ProcessStartInfo("User_Manual.pdf"));
+            }
+            catch { }
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace EMLConverterWizard
 			{
 				for(int i = 0; i < message.From.Count; i++)
 				{
-					senders = (message.From[i]).ToString();
+					senders += (message.From[i]).ToString();
 					senders = senders + " ";
 				}
 			}
@@ -86,7 +86,7 @@ namespace EMLConverterWizard
 			{
 				for(int i = 0; i < message.To.Count; i++)
 				{
-					To = (message.To[i]).ToString();
+					To += (message.To[i]).ToString();
 					To = To + " ";
 				}
 			}
@@ -226,8 +226,8 @@ namespace EMLConverterWizard
 						mdateTime.Day);
 					int differenceDateFrom = DateTime.Compare(dateToCompareFrom, dateFrom);
 	                
-					// The start day is included. With a range of day 1 to day 5, messages from day
-					// 1 through day 4 pass.
+					// The start and end days are included. With a range of day 1 to day 5, messages
+					// from day 1 through day 5 pass.
 					if(differenceDateFrom >= 0)
 					{
 						DateTime dateTo = new DateTime(
@@ -235,9 +235,7 @@ namespace EMLConverterWizard
 							filterSentDateSel2.Month,
 							filterSentDateSel2.Day);
 						int differenceDateTo = DateTime.Compare(dateToCompareFrom, dateTo);
-						// Strict less-than, so messages on the end day itself fall outside the
-						// range.
-						if(differenceDateTo < 0)
+						if(differenceDateTo <= 0)
 						{
 							cond++;                        
 						}
@@ -433,8 +431,10 @@ namespace EMLConverterWizard
 							}
 						}
 					}
+					// A refused unlock or a failed archive leaves the run unfinished.
+					if (success2 != true) ce5467cd99ac9ce6a6f0110cfc6f3d175 = false;
 				}
-				catch {}
+				catch { ce5467cd99ac9ce6a6f0110cfc6f3d175 = false; }
 				string resultMessage = "";
 				if(ce5467cd99ac9ce6a6f0110cfc6f3d175 == true) resultMessage = "Converting procedure has been finished.  ";
 				resultMessage += "Please verify the Destination Folder, " + cf99c23aae3e2fb6e181b145d5611a184;
@@ -443,7 +443,7 @@ namespace EMLConverterWizard
 				int posLog = cf99c23aae3e2fb6e181b145d5611a184.LastIndexOf('\\');
 				if (posLog != -1)
 				{
-					strLogFilePath = cea70724068322cbc6be9108777d5b610.Text.Substring(0);
+					strLogFilePath = cf99c23aae3e2fb6e181b145d5611a184.Substring(0);
 					strLogFilePath = strLogFilePath.Remove((posLog + 1));
 				}
 
@@ -649,6 +649,7 @@ namespace EMLConverterWizard
 			}
 			catch(System.Exception ex)
 			{
+				if (c7ff845c2b78623ebb7bf802952a6a57b != null) c7ff845c2b78623ebb7bf802952a6a57b.Dispose();
 				DialogResult popUI = System.Windows.Forms.MessageBox.Show(ex.Message);
 				CloseLogFile();
             }

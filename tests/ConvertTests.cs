@@ -67,13 +67,21 @@ namespace EMLConverterWizard.Tests
                 ui.Get<DateTimePicker>("cc8a47840e43a6fc6958c8aeb16c51c49").Value = new DateTime(2026, 3, 2, 23, 0, 0);
                 ui.Get<DateTimePicker>("c8082b24b1e17951e79747c25f0067313").Value = new DateTime(2026, 3, 3);
                 ui.Convert("Text", ui.Path_("date"));
-                Assert.Equal(new[] { "Invoice 2_2_3_2026.txt" }, ui.Files("date", "INBOX"));
+                Assert.Equal(new[] { "Invoice 2_2_3_2026.txt", "Report 3_3_3_2026.txt" }, ui.Files("date", "INBOX"));
 
                 date.Checked = false;
                 subject.Checked = true;
                 ui.Get<TextBox>("c4ef8cd8daaae953588e7ada2f1eff6d6").Text = "";
                 ui.Convert("Text", ui.Path_("blank"));
                 Assert.Empty(ui.Files("blank", "INBOX"));
+
+                // Every sender and every recipient is matched, not only the last of each.
+                subject.Checked = false;
+                ui.Get<CheckBox>("cb3028b440309ef7fec23e25307a45300").Checked = ui.Get<CheckBox>("c949770c95245867ee00086e5ac091843").Checked = true;
+                ui.Get<TextBox>("c928d8f9e763c467f0416a88d23151cae").Text = "alice";
+                ui.Get<TextBox>("c7fdf62f74dd36b52bd52abac91459e89").Text = "bob";
+                ui.Convert("Text", ui.Path_("people"));
+                Assert.Equal(3, ui.Files("people", "INBOX").Length);
                 EndedWithItsNotice(ui);
             }
         }

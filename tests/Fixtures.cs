@@ -124,7 +124,7 @@ namespace EMLConverterWizard.Tests
 
         public static string Eml(string subject, string date, string body)
         {
-            return "From: Alice <alice@example.com>\r\nTo: Bob <bob@example.com>\r\nSubject: " + subject + "\r\nDate: " + date + "\r\n\r\n" + body + "\r\n";
+            return "From: Alice <alice@example.com>, Dan <dan@example.com>\r\nTo: Bob <bob@example.com>, Carol <carol@example.com>\r\nSubject: " + subject + "\r\nDate: " + date + "\r\n\r\n" + body + "\r\n";
         }
 
         /// <summary>A local source: three messages in src, one in src/Sub and one in src/Sub/Deep.</summary>

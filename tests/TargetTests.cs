@@ -50,7 +50,8 @@ namespace EMLConverterWizard.Tests
                 Assert.Equal(3, files.Length);
                 HoldsEveryMessage(string.Concat(files.Select(name => File.ReadAllText(ui.Path_("eml", "TempEmlFolder", "src", name)))));
                 Assert.Equal("Creating the archive...", ui.Get<Label>("lblStatus").Text);
-                EndedWithNotice(ui, ui.Path_("eml"));
+                // The archive's unlock is refused, so the run is not called finished.
+                Assert.Equal(new[] { "EML Converter Wizard|Please verify the Destination Folder, " + ui.Path_("eml") }, ui.Boxes);
             }
         }
 
