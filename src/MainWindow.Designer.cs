@@ -97,7 +97,7 @@ namespace EMLConverterWizard
             Place(lnkHelp, "Help", 12, 465, 60);
             Place(lnkOnlineHelp, "Online help", 80, 465, 100);
 
-            this.FormClosing += new FormClosingEventHandler(this.Converting_FormClosing);
+            this.FormClosing += new FormClosingEventHandler(this.MainWindow_FormClosing);
             this.TxtDestinationDirectory.TextChanged += new EventHandler(this.TxtDestinationDirectory_TextChanged);
             this.cea70724068322cbc6be9108777d5b610.TextChanged += (sender, e) => this.CheckAndEnableDisable();
             this.cmbFormat.SelectedIndexChanged += (sender, e) => this.CheckAndEnableDisable();

@@ -46,13 +46,13 @@ namespace EMLConverterWizard
                 // shows the trimmed one.
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
-                // The second notice appears only when flagForConversion is set, so a run can end
+                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                // The second notice appears only when messagesConverted is set, so a run can end
                 // with one box or two.
-                if (this.flagForConversion)
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 // Explorer is opened only if the folder exists, so a run that wrote nothing does
                 // not open an arbitrary location.
@@ -87,11 +87,11 @@ namespace EMLConverterWizard
                 str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
-                if (this.flagForConversion)
+                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -124,11 +124,11 @@ namespace EMLConverterWizard
                 str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                TopMostMessageBox.Show(str, this.fileOutputFolder);
-                if (this.flagForConversion)
+                TopMostMessageBox.Show(str, this.messageCaption);
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -161,11 +161,11 @@ namespace EMLConverterWizard
                 str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                TopMostMessageBox.Show(str, this.fileOutputFolder);
-                if (this.flagForConversion)
+                TopMostMessageBox.Show(str, this.messageCaption);
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                     Process.Start("explorer", outputFolder);
@@ -197,7 +197,7 @@ namespace EMLConverterWizard
                     if (init == 4)
                     {
                         string str_messaage = "Please make sure MS Office/WordViewer/LibreOffice is installed on your system,before generating pdf file !!!";
-                        TopMostMessageBox.Show(str_messaage, this.fileOutputFolder);
+                        TopMostMessageBox.Show(str_messaage, this.messageCaption);
                         return;
                     }
                 }
@@ -229,11 +229,11 @@ namespace EMLConverterWizard
                 str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
-                if (this.flagForConversion)
+                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -261,7 +261,7 @@ namespace EMLConverterWizard
                     if (init == 4)
                     {
                         string str_messaage = "Please make sure MS Office/WordViewer/LibreOffice is installed on your system,before generating pdf file !!!";
-                        DialogResult initResult = TopMostMessageBox.Show(str_messaage, this.fileOutputFolder);
+                        DialogResult initResult = TopMostMessageBox.Show(str_messaage, this.messageCaption);
                         return;
                     }
                 }
@@ -293,11 +293,11 @@ namespace EMLConverterWizard
                 str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                TopMostMessageBox.Show(str, this.fileOutputFolder);
-                if (this.flagForConversion)
+                TopMostMessageBox.Show(str, this.messageCaption);
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -330,11 +330,11 @@ namespace EMLConverterWizard
                 str = str + "has been successfully saved in PST format to " + this.TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
-                if (this.flagForConversion)
+                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -367,11 +367,11 @@ namespace EMLConverterWizard
                 str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
-                if (this.flagForConversion)
+                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -404,11 +404,11 @@ namespace EMLConverterWizard
                 str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.fileOutputFolder);
-                if (this.flagForConversion)
+                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                if (this.messagesConverted)
                 {
                     string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.fileOutputFolder);
+                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -422,11 +422,10 @@ namespace EMLConverterWizard
         }
 
         /// <summary>
-        /// Despite its name this returns the part before the last backslash, i.e. the parent path;
-        /// "C:\a\b.eml" gives "C:\a". Input without a backslash is returned unchanged, and null
-        /// input throws.
+        /// Returns the part before the last backslash, i.e. the parent path; "C:\a\b.eml" gives
+        /// "C:\a". Input without a backslash is returned unchanged, and null input throws.
         /// </summary>
-        private string GetFileName(string inputString)
+        private string GetParentPath(string inputString)
         {
             string str;
             int length = inputString.LastIndexOf(@"\");
@@ -444,7 +443,7 @@ namespace EMLConverterWizard
         /// the user is asked to confirm, and on Yes every process whose name contains "wordpad" and
         /// that started after this program is killed.
         /// </summary>
-        private void Converting_FormClosing(object sender, FormClosingEventArgs e)
+        private void MainWindow_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {
@@ -457,20 +456,20 @@ namespace EMLConverterWizard
                 string str2;
                 try
                 {
-                    if ((this.threadCount != null) && this.threadCount.IsAlive)
+                    if ((this.conversionThread != null) && this.conversionThread.IsAlive)
                     {
-                        if (this.threadCount != null)
+                        if (this.conversionThread != null)
                         {
                             // The worker is suspended so it makes no progress while the modal
                             // notice is open, and resumed right after.
-                            this.threadCount.Suspend();
+                            this.conversionThread.Suspend();
                         }
                         str = "Please Wait For Completion Of Process";
                         buttons = MessageBoxButtons.OK;
-                        DialogResult result2 = winForms.MessageBox.Show(str, this.fileOutputFolder, buttons, MessageBoxIcon.Exclamation);
-                        if (this.threadCount != null)
+                        DialogResult result2 = winForms.MessageBox.Show(str, this.messageCaption, buttons, MessageBoxIcon.Exclamation);
+                        if (this.conversionThread != null)
                         {
-                            this.threadCount.Resume();
+                            this.conversionThread.Resume();
                         }
                         e.Cancel = true;
                         return;
@@ -483,7 +482,7 @@ namespace EMLConverterWizard
                 // a finished conversion, so every close asks for confirmation.
                 str = "Conversion Still Under Process.Do You want to Exit!";
                 buttons = MessageBoxButtons.YesNo;
-                result = winForms.MessageBox.Show(str, this.fileOutputFolder, buttons, MessageBoxIcon.Question);
+                result = winForms.MessageBox.Show(str, this.messageCaption, buttons, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
                     // Matching is by lowercase substring; only processes with "wordpad" in their
@@ -594,45 +593,46 @@ namespace EMLConverterWizard
 
         /// <summary>
         /// The first call creates the root node from strSource and selects it. Later calls add
-        /// under treeNodes, which must then be non-null. tmpNode always holds the node just added.
+        /// under parentNode, which must then be non-null. lastAddedNode always holds the node just
+        /// added.
         /// </summary>
-        public void Add1(TreeNode treeNodes, string strSource, int iImage, int yImage)
+        public void AddFolderNode(TreeNode parentNode, string strSource, int imageIndex, int selectedImageIndex)
         {
             this.lblStatus.Text = strSource + " is Selected";
             if (this.TtvSelectEmailFolder.Nodes.Count == 0)
             {
-                this.tmpNode = this.TtvSelectEmailFolder.Nodes.Add(strSource, strSource, iImage, yImage);
+                this.lastAddedNode = this.TtvSelectEmailFolder.Nodes.Add(strSource, strSource, imageIndex, selectedImageIndex);
                 this.TtvSelectEmailFolder.SelectedNode = this.TtvSelectEmailFolder.Nodes[0];
                 this.TtvSelectEmailFolder.Focus();
             }
             else
             {
-                this.tmpNode = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
+                this.lastAddedNode = parentNode.Nodes.Add(strSource, strSource, imageIndex, selectedImageIndex);
             }
             this.TtvSelectEmailFolder.ExpandAll();
         }
 
         /// <summary>
         /// Recursively adds each IMAP folder under folderName to node, labelled "Name (count)".
-        /// Child folders are added to the same node, so the tree stays flat. Setting flagBrowse
-        /// stops the walk at the next folder visited, and errors on a single folder skip only that
-        /// folder.
+        /// Child folders are added to the same node, so the tree stays flat. Setting
+        /// localFolderBrowsed stops the walk at the next folder visited, and errors on a single
+        /// folder skip only that folder.
         /// </summary>
         private void fillChildNodes(string folderName, TreeNode node)
         {
             try
             {
-                ImapFolderInfoCollection fic = this.client.ListFolders(folderName, true);
+                ImapFolderInfoCollection fic = this.imapClient.ListFolders(folderName, true);
                 foreach (ImapFolderInfo fi in fic)
                 {
                     try
                     {
-                        if (flagBrowse)
+                        if (localFolderBrowsed)
                         {
                             return;
                         }
                         int i = 0;
-                        ImapFolderInfo folderinfo = this.client.GetFolderInfo(fi.Name);
+                        ImapFolderInfo folderinfo = this.imapClient.GetFolderInfo(fi.Name);
                         string str = folderinfo.Name + " (" + folderinfo.TotalMessageCount + ")";
                         this.AddTreeNode(str, node, ref i, str);
                         this.fillChildNodes(fi.Name, node);
@@ -643,16 +643,16 @@ namespace EMLConverterWizard
             catch { }
         }
             private bool flagToProcessSubFolder;
-        private bool flagForConversion;
-        private bool flagBrowse;
-        private string fileOutputFolder = "EML Converter Wizard";
+        private bool messagesConverted;
+        private bool localFolderBrowsed;
+        private string messageCaption = "EML Converter Wizard";
         private string strSourceDirectory = "";
         private string outputFileName = "";
         private string helpArguments = "";
-        private Thread threadCount;
-        private TreeNode tmpNode;
+        private Thread conversionThread;
+        private TreeNode lastAddedNode;
         private UseOffice office = new UseOffice();
-        private ImapClient client;
+        private ImapClient imapClient;
         private StreamWriter logFile;
 
         public MainWindow()
@@ -670,11 +670,11 @@ namespace EMLConverterWizard
             {
                 return;
             }
-            this.flagBrowse = true;
+            this.localFolderBrowsed = true;
             this.DropSource();
             this.strSourceDirectory = this.folderBrowserDialog.SelectedPath.Replace('/', '\\');
-            this.Add1(null, this.strSourceDirectory, 0, 0);
-            this.AddSubFolders(this.tmpNode, this.strSourceDirectory);
+            this.AddFolderNode(null, this.strSourceDirectory, 0, 0);
+            this.AddSubFolders(this.lastAddedNode, this.strSourceDirectory);
             this.lblStatus.Text = this.strSourceDirectory + " is Selected";
             this.CheckTheAppVisibilityStatus();
             this.CheckAndEnableDisable();
@@ -684,8 +684,8 @@ namespace EMLConverterWizard
         {
             foreach (string subFolder in Directory.GetDirectories(folder))
             {
-                this.Add1(node, Path.GetFileName(subFolder), 0, 0);
-                this.AddSubFolders(this.tmpNode, subFolder);
+                this.AddFolderNode(node, Path.GetFileName(subFolder), 0, 0);
+                this.AddSubFolders(this.lastAddedNode, subFolder);
             }
         }
 
@@ -695,30 +695,30 @@ namespace EMLConverterWizard
         /// </summary>
         private void btnConnect_Click(object sender, EventArgs e)
         {
-            this.flagBrowse = false;
+            this.localFolderBrowsed = false;
             this.DropSource();
             try
             {
-                this.client = new ImapClient(this.txtServer.Text.Trim(), int.Parse(this.txtPort.Text), this.txtUser.Text.Trim(), this.txtPassword.Text);
+                this.imapClient = new ImapClient(this.txtServer.Text.Trim(), int.Parse(this.txtPort.Text), this.txtUser.Text.Trim(), this.txtPassword.Text);
             }
             catch (Exception exception)
             {
-                winForms.MessageBox.Show(exception.Message, this.fileOutputFolder);
+                winForms.MessageBox.Show(exception.Message, this.messageCaption);
                 return;
             }
-            this.Add1(null, this.txtUser.Text.Trim() + "@" + this.txtServer.Text.Trim(), 0, 0);
-            this.fillChildNodes("", this.tmpNode);
+            this.AddFolderNode(null, this.txtUser.Text.Trim() + "@" + this.txtServer.Text.Trim(), 0, 0);
+            this.fillChildNodes("", this.lastAddedNode);
             this.CheckTheAppVisibilityStatus();
             this.CheckAndEnableDisable();
         }
 
         private void DropSource()
         {
-            if (this.client != null)
+            if (this.imapClient != null)
             {
-                this.client.Dispose();
+                this.imapClient.Dispose();
             }
-            this.client = null;
+            this.imapClient = null;
             this.strSourceDirectory = "";
             this.TtvSelectEmailFolder.Nodes.Clear();
             this.CheckTheAppVisibilityStatus();
@@ -727,7 +727,7 @@ namespace EMLConverterWizard
 
         private void AddTreeNode(string text, TreeNode parent, ref int image, string key)
         {
-            this.tmpNode = parent.Nodes.Add(key, text, image, image);
+            this.lastAddedNode = parent.Nodes.Add(key, text, image, image);
         }
 
         private void BtnBrowse_Click(object sender, EventArgs e)
@@ -751,7 +751,7 @@ namespace EMLConverterWizard
         /// </summary>
         private bool CheckTheAppVisibilityStatus()
         {
-            this.ChkExistingFolder.Visible = this.client == null && this.strSourceDirectory.Length > 0;
+            this.ChkExistingFolder.Visible = this.imapClient == null && this.strSourceDirectory.Length > 0;
             this.BtnBrowse.Enabled = !(this.ChkExistingFolder.Visible && this.ChkExistingFolder.Checked);
             return this.ChkExistingFolder.Visible;
         }
@@ -774,8 +774,8 @@ namespace EMLConverterWizard
         }
 
         /// <summary>
-        /// Opens the conversion log and runs the chosen format's flow on threadCount. Exchange
-        /// connects first, from the settings.
+        /// Opens the conversion log and runs the chosen format's flow on conversionThread.
+        /// Exchange connects first, from the settings.
         /// </summary>
         private void BtnConvert_Click(object sender, EventArgs e)
         {
@@ -787,25 +787,25 @@ namespace EMLConverterWizard
             this.CloseLogFile();
             this.logFile = new StreamWriter(new FileStream(Path.Combine(Path.GetTempPath(), "EMLConverterWizard.log"), FileMode.Append, FileAccess.Write, FileShare.ReadWrite));
             this.logFile.AutoFlush = true;
-            this.flagForConversion = this.ce5467cd99ac9ce6a6f0110cfc6f3d175 = this.caec23c48f31ed60339c3d1d149636fa5 = false;
+            this.messagesConverted = this.ce5467cd99ac9ce6a6f0110cfc6f3d175 = this.caec23c48f31ed60339c3d1d149636fa5 = false;
             this.c547d272cd9ffb8ecbe637b6580e7c445 = this.FolderName(this.TtvSelectEmailFolder.SelectedNode);
             if (this.cmbFormat.SelectedIndex == 7)
             {
                 try
                 {
-                    this.Client = new EWSClient(ConfigurationManager.AppSettings["ExchangeMailbox"], ConfigurationManager.AppSettings["ExchangeUser"], ConfigurationManager.AppSettings["ExchangePassword"]);
-                    this.c1fa92a1a4010fc39ea1ea6c7498362a3 = this.Client.GetMailboxInfo();
+                    this.exchangeClient = new EWSClient(ConfigurationManager.AppSettings["ExchangeMailbox"], ConfigurationManager.AppSettings["ExchangeUser"], ConfigurationManager.AppSettings["ExchangePassword"]);
+                    this.c1fa92a1a4010fc39ea1ea6c7498362a3 = this.exchangeClient.GetMailboxInfo();
                 }
                 catch (Exception exception)
                 {
-                    winForms.MessageBox.Show(exception.Message, this.fileOutputFolder);
+                    winForms.MessageBox.Show(exception.Message, this.messageCaption);
                     this.EnableButton();
                     return;
                 }
             }
             ThreadStart[] flows = { this.ExportToText, this.ExportToPDF_Word, this.ExportToDOC, this.ExportToDOCX, this.CreatePST, this.ConvertMessages, this.MailToDominoNsf, this.CreateFolder };
-            this.threadCount = new Thread(flows[this.cmbFormat.SelectedIndex]);
-            this.threadCount.Start();
+            this.conversionThread = new Thread(flows[this.cmbFormat.SelectedIndex]);
+            this.conversionThread.Start();
         }
 
         /// <summary>
@@ -814,7 +814,7 @@ namespace EMLConverterWizard
         /// </summary>
         private string FolderName(TreeNode node)
         {
-            if (this.client != null)
+            if (this.imapClient != null)
             {
                 return node.Parent == null ? "" : node.Text.Substring(0, node.Text.LastIndexOf(" ("));
             }
@@ -852,7 +852,7 @@ namespace EMLConverterWizard
             }
             if (mode == 11 && !top)
             {
-                folderUri = this.Client.CreateFolder(folderUri, name).Uri;
+                folderUri = this.exchangeClient.CreateFolder(folderUri, name).Uri;
             }
             string extension = mode == 1 ? ".txt" : mode == 3 ? ".doc" : mode == 4 ? ".docx" : mode == 7 ? ".pdf" : mode == 9 ? ".eml" : "";
             if (extension.Length > 0)
@@ -861,7 +861,7 @@ namespace EMLConverterWizard
             }
 
             List<Func<MailMessage>> messages = new List<Func<MailMessage>>();
-            if (this.client == null)
+            if (this.imapClient == null)
             {
                 foreach (string file in Directory.GetFiles(sourcePath, "*.eml"))
                 {
@@ -870,11 +870,11 @@ namespace EMLConverterWizard
             }
             else if (name.Length > 0)
             {
-                foreach (ImapMessageInfo info in this.client.ListMessages(name))
+                foreach (ImapMessageInfo info in this.imapClient.ListMessages(name))
                 {
-                    if (this.ToGroupEmailAddressbyCondition(info))
+                    if (this.PassesFilters(info))
                     {
-                        messages.Add(() => this.client.FetchMessage(info.UniqueId));
+                        messages.Add(() => this.imapClient.FetchMessage(info.UniqueId));
                     }
                 }
             }
@@ -923,9 +923,9 @@ namespace EMLConverterWizard
                     }
                     else if (mode == 11)
                     {
-                        this.Client.AppendMessage(folderUri, message);
+                        this.exchangeClient.AppendMessage(folderUri, message);
                     }
-                    this.flagForConversion = true;
+                    this.messagesConverted = true;
                     this.logFile.WriteLine("Written: " + sourcePath + " #" + index + " " + fileName);
                 }
                 catch (Exception exception)

@@ -27,7 +27,7 @@ namespace EMLConverterWizard
 		private NotesSessionClass c8445e64ef292ab448a7267098b46d136;
 		private NotesDatabase c0eb2ed39d36bb7a86eed288dd79d3857;
 		private NotesDocument c8d332ddcd460c952364557d8c4758ee1;
-		private EWSClient Client;
+		private EWSClient exchangeClient;
 		private ExchangeMailboxInfo c1fa92a1a4010fc39ea1ea6c7498362a3;
 		private ExchangeFolderInfo c1144b81f720ba28b90ba5a5964084dea;
 		private string c547d272cd9ffb8ecbe637b6580e7c445;
@@ -56,12 +56,11 @@ namespace EMLConverterWizard
 			logFile = null;
 		}
 
-		#region --To Group Email Address by condition
+		#region --Filters
 		/// <summary>
-		/// Method ToGroupEmailAddressbyCondition
-		/// To Group Email Address by condition
+		/// Tells whether the IMAP message passes every checked filter.
 		/// </summary>
-		private bool ToGroupEmailAddressbyCondition(Imap.ImapMessageInfo message)
+		private bool PassesFilters(Imap.ImapMessageInfo message)
 		{
 			// When none of the four filter boxes is checked, every message passes without looking
 			// at its fields.
@@ -91,17 +90,17 @@ namespace EMLConverterWizard
 				}
 			}
 			catch {}
-			DateTime mdateTime = message.InternalDate;
-			int valSel = 0;
-			int cond = 0;
-			// Each filter runs in its own try block. valSel is raised before the matching work, so
-			// an exception in one filter leaves it counted but unmatched, and the message is
-			// rejected.
+			DateTime internalDate = message.InternalDate;
+			int checkedFilters = 0;
+			int matchedFilters = 0;
+			// Each filter runs in its own try block. checkedFilters is raised before the matching
+			// work, so an exception in one filter leaves it counted but unmatched, and the message
+			// is rejected.
 			try{
     
 				if(c0d2bcb315fa54aa8fd5d7ae549dc1030.Checked)
 				{
-					valSel++;
+					checkedFilters++;
 					if(subject.Length > 0)
 					{
 						subject.Trim();
@@ -119,8 +118,8 @@ namespace EMLConverterWizard
 					}
 					string filterSubVal = c4ef8cd8daaae953588e7ada2f1eff6d6.Text.ToString();
 
-					// An empty subject or empty filter text leaves cond unchanged. So a checked
-					// filter with blank text rejects every message.
+					// An empty subject or empty filter text leaves matchedFilters unchanged. So a
+					// checked filter with blank text rejects every message.
 					if (subject.Length > 0 && filterSubVal.Length > 0)
 					{
 						// This is a case-insensitive substring test on the subject after the
@@ -128,7 +127,7 @@ namespace EMLConverterWizard
 						// those characters, such as ':', cannot match here.
 						if((subject.ToLower().IndexOf(filterSubVal.ToLower(),0)) != -1)
 						{
-							cond++;
+							matchedFilters++;
 						}
 					}
 				}
@@ -140,7 +139,7 @@ namespace EMLConverterWizard
 			{
 				if(cb3028b440309ef7fec23e25307a45300.Checked)
 				{
-					valSel++;
+					checkedFilters++;
 					if(senders.Length > 0)
 					{
 						senders.Trim();
@@ -163,7 +162,7 @@ namespace EMLConverterWizard
 					{
 						if((senders.ToLower().IndexOf(filterSenderVal.ToLower(),0)) != -1)
 						{
-							cond++;
+							matchedFilters++;
 						}
 					}
 				}
@@ -174,7 +173,7 @@ namespace EMLConverterWizard
 			{
 				if(c949770c95245867ee00086e5ac091843.Checked)
 				{
-					valSel++;
+					checkedFilters++;
 					if(To.Length > 0)
 					{
 						To.Trim();
@@ -190,14 +189,14 @@ namespace EMLConverterWizard
 						To = To.Replace('\t', '_');
 						To = To.Replace('\n', '_');
 					}
-					string filtersendisc = c7fdf62f74dd36b52bd52abac91459e89.Text.ToString();
+					string filterRecipientVal = c7fdf62f74dd36b52bd52abac91459e89.Text.ToString();
 					// An empty filter text rejects every message here too, for the same reason as
 					// the subject filter.
-					if(To.Length > 0 && filtersendisc.Length > 0)
+					if(To.Length > 0 && filterRecipientVal.Length > 0)
 					{
-						if((To.ToLower().IndexOf(filtersendisc.ToLower(),0)) != -1)
+						if((To.ToLower().IndexOf(filterRecipientVal.ToLower(),0)) != -1)
 						{
-							cond++;
+							matchedFilters++;
 						}
 					}
 				}
@@ -208,22 +207,22 @@ namespace EMLConverterWizard
 			{
 				if(c777201fa026dafd84a52360495465cd9.Checked)
 				{
-					valSel++;
+					checkedFilters++;
 
-					DateTime filterSentDateSel = cc8a47840e43a6fc6958c8aeb16c51c49.Value;
-					DateTime filterSentDateSel2 = c8082b24b1e17951e79747c25f0067313.Value;
+					DateTime filterDateFrom = cc8a47840e43a6fc6958c8aeb16c51c49.Value;
+					DateTime filterDateTo = c8082b24b1e17951e79747c25f0067313.Value;
 
 					// Only year, month and day are kept, so the time of day plays no part in the
 					// range test.
 					DateTime dateFrom = new DateTime(                         
-						filterSentDateSel.Year,
-						filterSentDateSel.Month,
-						filterSentDateSel.Day);
+						filterDateFrom.Year,
+						filterDateFrom.Month,
+						filterDateFrom.Day);
 	                
 					DateTime dateToCompareFrom = new DateTime(
-						mdateTime.Year,
-						mdateTime.Month,
-						mdateTime.Day);
+						internalDate.Year,
+						internalDate.Month,
+						internalDate.Day);
 					int differenceDateFrom = DateTime.Compare(dateToCompareFrom, dateFrom);
 	                
 					// The start and end days are included. With a range of day 1 to day 5, messages
@@ -231,25 +230,26 @@ namespace EMLConverterWizard
 					if(differenceDateFrom >= 0)
 					{
 						DateTime dateTo = new DateTime(
-							filterSentDateSel2.Year,
-							filterSentDateSel2.Month,
-							filterSentDateSel2.Day);
+							filterDateTo.Year,
+							filterDateTo.Month,
+							filterDateTo.Day);
 						int differenceDateTo = DateTime.Compare(dateToCompareFrom, dateTo);
 						if(differenceDateTo <= 0)
 						{
-							cond++;                        
+							matchedFilters++;                        
 						}
 					}
 				}
 			}
 			catch{}
 
-			// A message passes only when every checked filter matched. valSel counts the checked
-			// filters and cond counts the matches. With subject and date checked but only the
-			// subject matching, valSel is 2 and cond is 1, so the message is rejected.
-			if(cond > 0)
+			// A message passes only when every checked filter matched. checkedFilters counts the
+			// checked filters and matchedFilters counts the matches. With subject and date checked
+			// but only the subject matching, checkedFilters is 2 and matchedFilters is 1, so the
+			// message is rejected.
+			if(matchedFilters > 0)
 			{
-				if(valSel == cond) return true;
+				if(checkedFilters == matchedFilters) return true;
 			}
 
 			return false;
@@ -265,12 +265,12 @@ namespace EMLConverterWizard
 			string filePath = string.Empty;
 			string subject = string.Empty;
 			string senders = string.Empty;
-			string SentToDate = string.Empty;
-			string SentToMonth = string.Empty;
-			string SentToYear = string.Empty;
-			string SentToHour = string.Empty;
-			string SentToMinute = string.Empty;
-			string SentToSecond = string.Empty;
+			string sentDay = string.Empty;
+			string sentMonth = string.Empty;
+			string sentYear = string.Empty;
+			string sentHour = string.Empty;
+			string sentMinute = string.Empty;
+			string sentSecond = string.Empty;
 			try
 			{
 				// If Subject throws, the catch leaves subject empty and the name is built without
@@ -322,53 +322,53 @@ namespace EMLConverterWizard
 			// If reading Date throws, the date parts stay empty and the chosen pattern still
 			// builds a name from the remaining fields.
 			try{
-				SentToDate = message.Date.Day.ToString();
-				SentToMonth = message.Date.Month.ToString();
-				SentToYear = message.Date.Year.ToString();
-				SentToHour = message.Date.Hour.ToString();
-				SentToMinute = message.Date.Minute.ToString();
-				SentToSecond = message.Date.Second.ToString();
+				sentDay = message.Date.Day.ToString();
+				sentMonth = message.Date.Month.ToString();
+				sentYear = message.Date.Year.ToString();
+				sentHour = message.Date.Hour.ToString();
+				sentMinute = message.Date.Minute.ToString();
+				sentSecond = message.Date.Second.ToString();
 			}
 			catch{}
 
 			// This field picks the name pattern. Any value outside 0 to 9 returns an empty string.
 			if(cf30ab92397ec0da4e514e66a39ea36d8 == 0)
 			{
-				filePath = subject + "_" + SentToDate + "_" + SentToMonth+ "_" + SentToYear;
+				filePath = subject + "_" + sentDay + "_" + sentMonth+ "_" + sentYear;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 1)
 			{
-				filePath = senders + "_" + subject + "_" + SentToYear+ "_" + SentToMonth+ "_" + SentToDate;
+				filePath = senders + "_" + subject + "_" + sentYear+ "_" + sentMonth+ "_" + sentDay;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 2)
 			{
-				filePath = senders + "_" + subject + "_" + SentToDate+ "_" + SentToMonth+ "_" + SentToYear;
+				filePath = senders + "_" + subject + "_" + sentDay+ "_" + sentMonth+ "_" + sentYear;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 3)
 			{
-				filePath = SentToDate + "_" + SentToMonth+ "_" + SentToYear + "_" + senders+ "_" + subject;
+				filePath = sentDay + "_" + sentMonth+ "_" + sentYear + "_" + senders+ "_" + subject;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 4)
 			{
-				filePath =  SentToYear + "_" + SentToMonth + "_" + SentToDate + "_" + SentToHour+ "_" + SentToMinute + "_" + SentToSecond + "_" + senders+ "_" + subject;
+				filePath =  sentYear + "_" + sentMonth + "_" + sentDay + "_" + sentHour+ "_" + sentMinute + "_" + sentSecond + "_" + senders+ "_" + subject;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 5)
 			{
 				// Hour and minute are joined with no separator and no padding. A time of 9:05
 				// gives "95".
-				filePath = SentToYear + "_" + SentToMonth + "_" + SentToDate + "_" + SentToHour + SentToMinute;
+				filePath = sentYear + "_" + sentMonth + "_" + sentDay + "_" + sentHour + sentMinute;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 6)
 			{
-				filePath = senders + "_" + SentToYear+ "_" + SentToMonth+ "_" + SentToDate+ "_" + SentToHour + SentToMinute;
+				filePath = senders + "_" + sentYear+ "_" + sentMonth+ "_" + sentDay+ "_" + sentHour + sentMinute;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 7)
 			{
-				filePath = SentToMonth + "_" + SentToDate+ "_" + SentToYear+ "_" + subject+ "_" + senders;
+				filePath = sentMonth + "_" + sentDay+ "_" + sentYear+ "_" + subject+ "_" + senders;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 8)
 			{
-				filePath = SentToYear + "_" + SentToMonth + "_" + SentToDate + "_" + senders+ "_" + subject;
+				filePath = sentYear + "_" + sentMonth + "_" + sentDay + "_" + senders+ "_" + subject;
 			}
 			else if(cf30ab92397ec0da4e514e66a39ea36d8 == 9)
 			{
@@ -390,39 +390,39 @@ namespace EMLConverterWizard
 				{
 					//to prepare for creating the tgz file
 					string TempPath = this.cea70724068322cbc6be9108777d5b610.Text + @"\TempEmlFolder";
-					string SourcePath =  this.cea70724068322cbc6be9108777d5b610.Text + @"\TempEmlFolder";
+					string archiveFolder =  this.cea70724068322cbc6be9108777d5b610.Text + @"\TempEmlFolder";
 					string backupFileName = String.Empty;
-					// TempPath and SourcePath start equal. Cutting at the last backslash turns
-					// SourcePath into the destination folder and backupFileName into
+					// TempPath and archiveFolder start equal. Cutting at the last backslash turns
+					// archiveFolder into the destination folder and backupFileName into
 					// "TempEmlFolder".
 					int pos = TempPath.LastIndexOf('\\');
 					if (pos != -1)
 					{
-						SourcePath = SourcePath.Substring(0, pos);
+						archiveFolder = archiveFolder.Substring(0, pos);
 						backupFileName = TempPath.Substring((pos+1));
 					}
 					// -1 and -2 are passed as start and finish markers for the archive progress
 					// display.
 					UpdateTgzProgress(-1);
-					Chilkat.Tar t0 = new Chilkat.Tar();
-					bool success2 = t0.UnlockComponent("CHILKAT_UNLOCK_CODE");
+					Chilkat.Tar tar = new Chilkat.Tar();
+					bool success = tar.UnlockComponent("CHILKAT_UNLOCK_CODE");
 
-					if (success2 == true)
+					if (success == true)
 					{
-						t0.WriteFormat = "targz";
+						tar.WriteFormat = "targz";
 						//  Add the files in the directory to the object,
 						//  and also recurse into subdirectories.
-						success2 = t0.AddDirRoot(TempPath);
-						if (success2 == true)
+						success = tar.AddDirRoot(TempPath);
+						if (success == true)
 						{
-							int pos2 = backupFileName.LastIndexOf('.');
+							int dotPos = backupFileName.LastIndexOf('.');
 							// Everything from the last dot is removed. "TempEmlFolder" has no dot,
 							// so the archive becomes TempEmlFolder_CORR.tgz, placed next to the
 							// temp folder.
-							if (pos2 != -1) backupFileName = backupFileName.Remove(pos2, (backupFileName.Length - pos2));
-							string tgzPath = SourcePath + @"\" + backupFileName + "_CORR" + ".tgz";
-							success2 = t0.WriteTarGz(tgzPath);
-							if (success2 == true)
+							if (dotPos != -1) backupFileName = backupFileName.Remove(dotPos, (backupFileName.Length - dotPos));
+							string tgzPath = archiveFolder + @"\" + backupFileName + "_CORR" + ".tgz";
+							success = tar.WriteTarGz(tgzPath);
+							if (success == true)
 							{
 								UpdateTgzProgress(-2);
 								// The temp folder is deleted only after WriteTarGz reports
@@ -432,19 +432,19 @@ namespace EMLConverterWizard
 						}
 					}
 					// A refused unlock or a failed archive leaves the run unfinished.
-					if (success2 != true) ce5467cd99ac9ce6a6f0110cfc6f3d175 = false;
+					if (success != true) ce5467cd99ac9ce6a6f0110cfc6f3d175 = false;
 				}
 				catch { ce5467cd99ac9ce6a6f0110cfc6f3d175 = false; }
 				string resultMessage = "";
 				if(ce5467cd99ac9ce6a6f0110cfc6f3d175 == true) resultMessage = "Converting procedure has been finished.  ";
 				resultMessage += "Please verify the Destination Folder, " + cf99c23aae3e2fb6e181b145d5611a184;
 
-				string strLogFilePath = string.Empty;
+				string targetFolder = string.Empty;
 				int posLog = cf99c23aae3e2fb6e181b145d5611a184.LastIndexOf('\\');
 				if (posLog != -1)
 				{
-					strLogFilePath = cf99c23aae3e2fb6e181b145d5611a184.Substring(0);
-					strLogFilePath = strLogFilePath.Remove((posLog + 1));
+					targetFolder = cf99c23aae3e2fb6e181b145d5611a184.Substring(0);
+					targetFolder = targetFolder.Remove((posLog + 1));
 				}
 
 				CloseLogFile();
@@ -456,9 +456,9 @@ namespace EMLConverterWizard
 				}
 
 				// Explorer is opened only when the computed folder exists.
-				if(Directory.Exists(strLogFilePath))
+				if(Directory.Exists(targetFolder))
 				{
-					Process.Start("explorer", strLogFilePath);
+					Process.Start("explorer", targetFolder);
 				}
 			}
 			catch(System.Exception ex)
@@ -474,24 +474,24 @@ namespace EMLConverterWizard
 		{
 			try
 			{
-				var temp = string.Empty;
-				NotesDatabase n_tempdb;
+				var templateVersion = string.Empty;
+				NotesDatabase templateDb;
 				try
 				{
 					UpdateNsfProgress(-1);
 					c8445e64ef292ab448a7267098b46d136 = new NotesSessionClass();
 					c8445e64ef292ab448a7267098b46d136.Initialize("");
 
-					string tmpVersion = c8445e64ef292ab448a7267098b46d136.NotesVersion;
-					tmpVersion = tmpVersion.Replace("Release ","");
+					string notesVersion = c8445e64ef292ab448a7267098b46d136.NotesVersion;
+					notesVersion = notesVersion.Replace("Release ","");
 					// The template name comes from the first three characters of the version,
 					// after "Release " is removed. Dots and spaces are then dropped, so "9.0.1"
 					// becomes "9.0", then "90", which selects mail/template90.ntf.
-					temp = tmpVersion.Substring(0, 3);
-					if(temp.Length > 0)
+					templateVersion = notesVersion.Substring(0, 3);
+					if(templateVersion.Length > 0)
 					{
-						temp = temp.Replace(".","");
-						temp = temp.Replace(" ","");
+						templateVersion = templateVersion.Replace(".","");
+						templateVersion = templateVersion.Replace(" ","");
 					}
 				}
 				catch
@@ -502,16 +502,16 @@ namespace EMLConverterWizard
 					return;
 				}
 
-				n_tempdb = null;
+				templateDb = null;
 				try
 				{
 					c8d332ddcd460c952364557d8c4758ee1 = null;
 					c0eb2ed39d36bb7a86eed288dd79d3857 = null;
 					var toPath = cea70724068322cbc6be9108777d5b610.Text;
-					var iNotesMailfileName = @"mail/template" + temp + ".ntf";
-					n_tempdb = c8445e64ef292ab448a7267098b46d136.GetDatabase("", iNotesMailfileName, true);
+					var templateFileName = @"mail/template" + templateVersion + ".ntf";
+					templateDb = c8445e64ef292ab448a7267098b46d136.GetDatabase("", templateFileName, true);
 					// The new database is created at the destination path from the mail template.
-					c0eb2ed39d36bb7a86eed288dd79d3857 = n_tempdb.CreateFromTemplate("", toPath, true, 0);
+					c0eb2ed39d36bb7a86eed288dd79d3857 = templateDb.CreateFromTemplate("", toPath, true, 0);
 					// Default access is set to reader on the new database.
 					c0eb2ed39d36bb7a86eed288dd79d3857.GrantAccess("Default", ACLLEVEL.ACLLEVEL_READER);
 				}
@@ -533,7 +533,7 @@ namespace EMLConverterWizard
 					// them.
 					c8d332ddcd460c952364557d8c4758ee1 = null;
 					c0eb2ed39d36bb7a86eed288dd79d3857 = null;
-					n_tempdb = null;
+					templateDb = null;
 					c8445e64ef292ab448a7267098b46d136 = null;
 				}
 				catch {}
@@ -583,7 +583,7 @@ namespace EMLConverterWizard
 
 				// The Exchange folder must exist before walk mode 11 runs. The full path is also
 				// kept in a field for that walk.
-				c1144b81f720ba28b90ba5a5964084dea = Client.CreateFolder(c1fa92a1a4010fc39ea1ea6c7498362a3.RootUri, OutlookItemPath);
+				c1144b81f720ba28b90ba5a5964084dea = exchangeClient.CreateFolder(c1fa92a1a4010fc39ea1ea6c7498362a3.RootUri, OutlookItemPath);
 						
 				ReadFolderStructure(11, null, null, "", "", "");
 

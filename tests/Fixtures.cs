@@ -92,7 +92,7 @@ namespace EMLConverterWizard.Tests
             formats.SelectedIndex = formats.Items.IndexOf(format);
             Get<TextBox>(formats.SelectedIndex < 4 ? "TxtDestinationDirectory" : "cea70724068322cbc6be9108777d5b610").Text = output;
             Click("BtnConvert");
-            Thread worker = Get<Thread>("threadCount");
+            Thread worker = Get<Thread>("conversionThread");
             while (worker != null && worker.IsAlive)
             {
                 Application.DoEvents();
