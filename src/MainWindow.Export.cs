@@ -31,39 +31,38 @@ namespace EMLConverterWizard
                 // mainly in this number (1 text, 2 PDF, 3 DOC, 4 DOCX, 5, 6, 7, 8, 12 PST) and in
                 // the wording of the notice.
                 this.ReadFolderStructure(2, null, null, this.TxtDestinationDirectory.Text, "", "");
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                notice += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 // The path is captured before the message boxes because they block until
                 // dismissed, and Explorer is opened with the untrimmed text even though the notice
                 // shows the trimmed one.
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 // The second notice appears only when messagesConverted is set, so a run can end
                 // with one box or two.
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 // Explorer is opened only if the folder exists, so a run that wrote nothing does
                 // not open an arbitrary location.
                 if (System.IO.Directory.Exists(outputFolder))
                 {
-                    Process process = Process.Start("explorer", outputFolder);
+                    Process.Start("explorer", outputFolder);
                 }
             }
             catch (Exception exception)
             {
-                DialogResult result3 = MessageBox.Show(exception.Message);
+                winForms.MessageBox.Show(exception.Message);
             }
         }
 
@@ -75,32 +74,31 @@ namespace EMLConverterWizard
             try
             {
                 this.ReadFolderStructure(1, null, null, this.TxtDestinationDirectory.Text, "","");
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
+                notice = notice + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
-                    Process process = Process.Start("explorer", outputFolder);
+                    Process.Start("explorer", outputFolder);
                 }
             }
             catch (Exception exception)
             {
-                DialogResult result3 = MessageBox.Show(exception.Message);
+                winForms.MessageBox.Show(exception.Message);
             }
         }
 
@@ -112,32 +110,31 @@ namespace EMLConverterWizard
             try
             {
                 this.ReadFolderStructure(5, null, null, this.TxtDestinationDirectory.Text, "", "");
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                notice += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
-                    Process process = Process.Start("explorer", outputFolder);
+                    Process.Start("explorer", outputFolder);
                 }
             }
             catch (Exception exception)
             {
-                DialogResult result = winForms.MessageBox.Show(exception.Message);
+                winForms.MessageBox.Show(exception.Message);
             }
         }
 
@@ -149,30 +146,29 @@ namespace EMLConverterWizard
             try
             {
                 this.ReadFolderStructure(6, null, null, this.TxtDestinationDirectory.Text, "", "");
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                notice += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                     Process.Start("explorer", outputFolder);
             }
             catch (Exception exception)
             {
-                DialogResult result = winForms.MessageBox.Show(exception.Message);
+                winForms.MessageBox.Show(exception.Message);
             }
         }
 
@@ -196,8 +192,7 @@ namespace EMLConverterWizard
                     // here, before any folder is read, and the buttons are not re-enabled.
                     if (init == 4)
                     {
-                        string str_messaage = "Please make sure MS Office/WordViewer/LibreOffice is installed on your system,before generating pdf file !!!";
-                        TopMostMessageBox.Show(str_messaage, this.messageCaption);
+                        TopMostMessageBox.Show("Please make sure MS Office/WordViewer/LibreOffice is installed on your system,before generating pdf file !!!", this.messageCaption);
                         return;
                     }
                 }
@@ -217,27 +212,26 @@ namespace EMLConverterWizard
                     catch { }
                 }
 
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                notice += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
-                    Process process = Process.Start("explorer", outputFolder);
+                    Process.Start("explorer", outputFolder);
                 }
             }
             catch (Exception exception)
@@ -260,8 +254,7 @@ namespace EMLConverterWizard
                     int init = office.InitWord();
                     if (init == 4)
                     {
-                        string str_messaage = "Please make sure MS Office/WordViewer/LibreOffice is installed on your system,before generating pdf file !!!";
-                        DialogResult initResult = TopMostMessageBox.Show(str_messaage, this.messageCaption);
+                        TopMostMessageBox.Show("Please make sure MS Office/WordViewer/LibreOffice is installed on your system,before generating pdf file !!!", this.messageCaption);
                         return;
                     }
                 }
@@ -281,32 +274,31 @@ namespace EMLConverterWizard
                     catch { }
                 }
 
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
+                notice += "has been successfully saved to " + TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
-                    Process process = Process.Start("explorer", outputFolder);
+                    Process.Start("explorer", outputFolder);
                 }
             }
             catch (Exception exception)
             {
-                DialogResult result = winForms.MessageBox.Show(exception.Message);
+                winForms.MessageBox.Show(exception.Message);
             }
         }
 
@@ -318,23 +310,22 @@ namespace EMLConverterWizard
             try
             {
                 this.ReadFolderStructure(12, null, null, this.TxtDestinationDirectory.Text,"","");
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str = str + "has been successfully saved in PST format to " + this.TxtDestinationDirectory.Text.Trim();
+                notice = notice + "has been successfully saved in PST format to " + this.TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -343,7 +334,7 @@ namespace EMLConverterWizard
             }
             catch (Exception exception)
             {
-                DialogResult result3 = winForms.MessageBox.Show(exception.Message);
+                winForms.MessageBox.Show(exception.Message);
             }
         }
 
@@ -355,23 +346,22 @@ namespace EMLConverterWizard
             try
             {
                 this.ReadFolderStructure(4, null, null, this.TxtDestinationDirectory.Text, "","");
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
+                notice = notice + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
@@ -380,7 +370,7 @@ namespace EMLConverterWizard
             }
             catch (Exception exception)
             {
-                DialogResult result3 = winForms.MessageBox.Show(exception.Message);
+                winForms.MessageBox.Show(exception.Message);
             }
         }
 
@@ -392,27 +382,26 @@ namespace EMLConverterWizard
             try
             {
                 this.ReadFolderStructure(3, null, null, this.TxtDestinationDirectory.Text, "","");
-                string str;
+                string notice;
                 if (!this.flagToProcessSubFolder)
                 {
-                    str = "Email files from the folder ";
+                    notice = "Email files from the folder ";
                 }
                 else
                 {
-                    str = "Email files from the folder and sub folders ";
+                    notice = "Email files from the folder and sub folders ";
                 }
-                str = str + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
+                notice = notice + "has been successfully saved to " + this.TxtDestinationDirectory.Text.Trim();
                 string outputFolder = this.TxtDestinationDirectory.Text;
                 this.EnableButton();
-                DialogResult result = TopMostMessageBox.Show(str, this.messageCaption);
+                TopMostMessageBox.Show(notice, this.messageCaption);
                 if (this.messagesConverted)
                 {
-                    string str2 = "Convertion successfully completed.";
-                    DialogResult result2 = TopMostMessageBox.Show(str2, this.messageCaption);
+                    TopMostMessageBox.Show("Convertion successfully completed.", this.messageCaption);
                 }
                 if (System.IO.Directory.Exists(outputFolder))
                 {
-                    Process process = Process.Start("explorer", outputFolder);
+                    Process.Start("explorer", outputFolder);
                 }
             }
             catch (Exception exception)
@@ -427,15 +416,15 @@ namespace EMLConverterWizard
         /// </summary>
         private string GetParentPath(string inputString)
         {
-            string str;
+            string parentPath;
             int length = inputString.LastIndexOf(@"\");
             if (length != -1)
             {
-                str = inputString.Substring(0, length);
-                return str;
+                parentPath = inputString.Substring(0, length);
+                return parentPath;
             }
-            str = inputString;
-            return str;
+            parentPath = inputString;
+            return parentPath;
         }
 
         /// <summary>
@@ -447,13 +436,13 @@ namespace EMLConverterWizard
         {
             try
             {
-                string str;
+                string notice;
                 MessageBoxButtons buttons;
                 DialogResult result;
                 Process[] processes;
                 int i;
                 Process process;
-                string str2;
+                string processName;
                 try
                 {
                     if ((this.conversionThread != null) && this.conversionThread.IsAlive)
@@ -464,9 +453,9 @@ namespace EMLConverterWizard
                             // notice is open, and resumed right after.
                             this.conversionThread.Suspend();
                         }
-                        str = "Please Wait For Completion Of Process";
+                        notice = "Please Wait For Completion Of Process";
                         buttons = MessageBoxButtons.OK;
-                        DialogResult result2 = winForms.MessageBox.Show(str, this.messageCaption, buttons, MessageBoxIcon.Exclamation);
+                        DialogResult result2 = winForms.MessageBox.Show(notice, this.messageCaption, buttons, MessageBoxIcon.Exclamation);
                         if (this.conversionThread != null)
                         {
                             this.conversionThread.Resume();
@@ -480,9 +469,9 @@ namespace EMLConverterWizard
 
                 // This prompt is reached whenever no live worker thread is found, including after
                 // a finished conversion, so every close asks for confirmation.
-                str = "Conversion Still Under Process.Do You want to Exit!";
+                notice = "Conversion Still Under Process.Do You want to Exit!";
                 buttons = MessageBoxButtons.YesNo;
-                result = winForms.MessageBox.Show(str, this.messageCaption, buttons, MessageBoxIcon.Question);
+                result = winForms.MessageBox.Show(notice, this.messageCaption, buttons, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
                     // Matching is by lowercase substring; only processes with "wordpad" in their
@@ -491,8 +480,8 @@ namespace EMLConverterWizard
                     for (i = 0; i < processes.Length; i++)
                     {
                         process = processes[i];
-                        str2 = process.ProcessName.ToLower();
-                        if (str2.Contains("wordpad") && process.StartTime >= Process.GetCurrentProcess().StartTime)
+                        processName = process.ProcessName.ToLower();
+                        if (processName.Contains("wordpad") && process.StartTime >= Process.GetCurrentProcess().StartTime)
                         {
                             process.Kill();
                         }
@@ -550,10 +539,10 @@ namespace EMLConverterWizard
                     DateTime now = DateTime.Now;
                     // Dots replace colons because colons are not allowed in Windows folder names;
                     // for example "05-03-24 14.07.09".
-                    string str = now.ToString("dd-MM-yy HH.mm.ss");
-                    string str2 = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
-                    str2 = str2 + @"\EMailBackupTool_Output_" + str;
-                    this.TxtDestinationDirectory.Text = str2;
+                    string stamp = now.ToString("dd-MM-yy HH.mm.ss");
+                    string proposedFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+                    proposedFolder = proposedFolder + @"\EMailBackupTool_Output_" + stamp;
+                    this.TxtDestinationDirectory.Text = proposedFolder;
                     this.outputFileName = "";
                     this.BtnBrowse.Enabled = true;
                 }
@@ -575,8 +564,8 @@ namespace EMLConverterWizard
                     // If the file is handed to a viewer that is already running, Process.Start may
                     // return null and this throws, which the empty catch swallows.
                     process.WaitForExit();
-                    bool flag = this.CheckAndEnableDisable();
-                    bool flag2 = this.CheckTheAppVisibilityStatus();
+                    this.CheckAndEnableDisable();
+                    this.CheckTheAppVisibilityStatus();
                 }
             }
             catch { }
@@ -586,15 +575,14 @@ namespace EMLConverterWizard
         {
             try
             {
-                Process process = Process.Start(new ProcessStartInfo("User_Manual.pdf"));
+                Process.Start(new ProcessStartInfo("User_Manual.pdf"));
             }
             catch { }
         }
 
         /// <summary>
         /// The first call creates the root node from strSource and selects it. Later calls add
-        /// under parentNode, which must then be non-null. lastAddedNode always holds the node just
-        /// added.
+        /// under parentNode, which must then be non-null. lastAddedNode always holds the node just added.
         /// </summary>
         public void AddFolderNode(TreeNode parentNode, string strSource, int imageIndex, int selectedImageIndex)
         {
@@ -614,9 +602,9 @@ namespace EMLConverterWizard
 
         /// <summary>
         /// Recursively adds each IMAP folder under folderName to node, labelled "Name (count)".
-        /// Child folders are added to the same node, so the tree stays flat. Setting
-        /// localFolderBrowsed stops the walk at the next folder visited, and errors on a single
-        /// folder skip only that folder.
+        /// Child folders are added to the same node, so the tree stays flat. Setting localFolderBrowsed
+        /// stops the walk at the next folder visited, and errors on a single folder skip only that
+        /// folder.
         /// </summary>
         private void fillChildNodes(string folderName, TreeNode node)
         {
@@ -633,8 +621,8 @@ namespace EMLConverterWizard
                         }
                         int i = 0;
                         ImapFolderInfo folderinfo = this.imapClient.GetFolderInfo(fi.Name);
-                        string str = folderinfo.Name + " (" + folderinfo.TotalMessageCount + ")";
-                        this.AddTreeNode(str, node, ref i, str);
+                        string label = folderinfo.Name + " (" + folderinfo.TotalMessageCount + ")";
+                        this.AddTreeNode(label, node, ref i, label);
                         this.fillChildNodes(fi.Name, node);
                     }
                     catch { }

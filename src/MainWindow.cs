@@ -74,7 +74,7 @@ namespace EMLConverterWizard
 			{
 				for(int i = 0; i < message.From.Count; i++)
 				{
-					senders += (message.From[i]).ToString();
+					senders += message.From[i].ToString();
 					senders = senders + " ";
 				}
 			}
@@ -85,7 +85,7 @@ namespace EMLConverterWizard
 			{
 				for(int i = 0; i < message.To.Count; i++)
 				{
-					To += (message.To[i]).ToString();
+					To += message.To[i].ToString();
 					To = To + " ";
 				}
 			}
@@ -93,9 +93,9 @@ namespace EMLConverterWizard
 			DateTime internalDate = message.InternalDate;
 			int checkedFilters = 0;
 			int matchedFilters = 0;
-			// Each filter runs in its own try block. checkedFilters is raised before the matching
-			// work, so an exception in one filter leaves it counted but unmatched, and the message
-			// is rejected.
+			// Each filter runs in its own try block. checkedFilters is raised before the matching work, so
+			// an exception in one filter leaves it counted but unmatched, and the message is
+			// rejected.
 			try{
     
 				if(c0d2bcb315fa54aa8fd5d7ae549dc1030.Checked)
@@ -116,10 +116,10 @@ namespace EMLConverterWizard
 						subject = subject.Replace('\t', '_');
 						subject = subject.Replace('\n', '_');
 					}
-					string filterSubVal = c4ef8cd8daaae953588e7ada2f1eff6d6.Text.ToString();
+					string filterSubVal = c4ef8cd8daaae953588e7ada2f1eff6d6.Text;
 
-					// An empty subject or empty filter text leaves matchedFilters unchanged. So a
-					// checked filter with blank text rejects every message.
+					// An empty subject or empty filter text leaves matchedFilters unchanged. So a checked
+					// filter with blank text rejects every message.
 					if (subject.Length > 0 && filterSubVal.Length > 0)
 					{
 						// This is a case-insensitive substring test on the subject after the
@@ -155,7 +155,7 @@ namespace EMLConverterWizard
 						senders = senders.Replace('\t', '_');
 						senders = senders.Replace('\n', '_');
 					}
-					string filterSenderVal = c928d8f9e763c467f0416a88d23151cae.Text.ToString();
+					string filterSenderVal = c928d8f9e763c467f0416a88d23151cae.Text;
 					// An empty filter text rejects every message here too, for the same reason as
 					// the subject filter.
 					if(senders.Length > 0 && filterSenderVal.Length > 0)
@@ -189,7 +189,7 @@ namespace EMLConverterWizard
 						To = To.Replace('\t', '_');
 						To = To.Replace('\n', '_');
 					}
-					string filterRecipientVal = c7fdf62f74dd36b52bd52abac91459e89.Text.ToString();
+					string filterRecipientVal = c7fdf62f74dd36b52bd52abac91459e89.Text;
 					// An empty filter text rejects every message here too, for the same reason as
 					// the subject filter.
 					if(To.Length > 0 && filterRecipientVal.Length > 0)
@@ -243,10 +243,9 @@ namespace EMLConverterWizard
 			}
 			catch{}
 
-			// A message passes only when every checked filter matched. checkedFilters counts the
-			// checked filters and matchedFilters counts the matches. With subject and date checked
-			// but only the subject matching, checkedFilters is 2 and matchedFilters is 1, so the
-			// message is rejected.
+			// A message passes only when every checked filter matched. checkedFilters counts the checked
+			// filters and matchedFilters counts the matches. With subject and date checked but only the
+			// subject matching, checkedFilters is 2 and matchedFilters is 1, so the message is rejected.
 			if(matchedFilters > 0)
 			{
 				if(checkedFilters == matchedFilters) return true;
@@ -275,10 +274,10 @@ namespace EMLConverterWizard
 			{
 				// If Subject throws, the catch leaves subject empty and the name is built without
 				// it.
-				if(message.Subject.ToString().Length > 0)
+				if(message.Subject.Length > 0)
 				{
-					subject = message.Subject.ToString();
-					string rep = subject.Trim();
+					subject = message.Subject;
+					subject.Trim();
 					subject = subject.Replace(':', '_');
 					subject = subject.Replace('*', '_');
 					subject = subject.Replace('?', '_');
@@ -443,16 +442,15 @@ namespace EMLConverterWizard
 				int posLog = cf99c23aae3e2fb6e181b145d5611a184.LastIndexOf('\\');
 				if (posLog != -1)
 				{
-					targetFolder = cf99c23aae3e2fb6e181b145d5611a184.Substring(0);
-					targetFolder = targetFolder.Remove((posLog + 1));
+					targetFolder = cf99c23aae3e2fb6e181b145d5611a184.Remove(posLog + 1);
 				}
 
 				CloseLogFile();
-				DialogResult popUI = TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
+				TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
 				if(caec23c48f31ed60339c3d1d149636fa5 == true)
 				{
 					resultMessage = "There are many temporary HTML files created in the SaveMSGtoHTML folder. It is recommended to delete those files after the whole conversion is completed.";
-					popUI = TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
+					TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
 				}
 
 				// Explorer is opened only when the computed folder exists.
@@ -463,7 +461,7 @@ namespace EMLConverterWizard
 			}
 			catch(System.Exception ex)
 			{
-				DialogResult popUI = System.Windows.Forms.MessageBox.Show(ex.Message);
+				System.Windows.Forms.MessageBox.Show(ex.Message);
 			}
 		}
 		#endregion
@@ -497,7 +495,7 @@ namespace EMLConverterWizard
 				catch
 				{
 					string errorMessage = "Lotus Notes could not be initialized. Please verify that Lotus Notes is installed and configured.";
-					DialogResult popUI = TopMostMessageBox.Show(errorMessage, c62a4c0b0f507e4c2de5efff120aec37d, MessageBoxButtons.OK);
+					TopMostMessageBox.Show(errorMessage, c62a4c0b0f507e4c2de5efff120aec37d, MessageBoxButtons.OK);
 					CloseLogFile();
 					return;
 				}
@@ -518,7 +516,7 @@ namespace EMLConverterWizard
 				catch
 				{
 					string errorMessage = "The NSF file could not be created from the mail template.";
-					DialogResult popUI = TopMostMessageBox.Show(errorMessage, c62a4c0b0f507e4c2de5efff120aec37d, MessageBoxButtons.OK);
+					TopMostMessageBox.Show(errorMessage, c62a4c0b0f507e4c2de5efff120aec37d, MessageBoxButtons.OK);
 					CloseLogFile();
 					return;
 				}
@@ -549,16 +547,15 @@ namespace EMLConverterWizard
 				int pos = cea70724068322cbc6be9108777d5b610.Text.LastIndexOf('\\');
 				if (pos != -1)
 				{
-					nsfPath = cea70724068322cbc6be9108777d5b610.Text.Substring(0);
-					nsfPath = nsfPath.Remove((pos + 1));
+					nsfPath = cea70724068322cbc6be9108777d5b610.Text.Remove(pos + 1);
 				}
 
 				CloseLogFile();
-				DialogResult popUIResult = TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
+				TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
 				if(caec23c48f31ed60339c3d1d149636fa5 == true)
 				{
 					resultMessage = "It is recommended to manually analyze each converted item using MFCMAPI or Outlook for any missing attachment or corruption.";
-					popUIResult = TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
+					TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
 				}
 
 				if(Directory.Exists(nsfPath))
@@ -568,8 +565,7 @@ namespace EMLConverterWizard
 			}
 			catch(Exception ex)
 			{
-				var message = ex.Message;
-				DialogResult popUI = MessageBox.Show(message);
+				MessageBox.Show(ex.Message);
 				CloseLogFile();
 			}
 		}
@@ -578,7 +574,7 @@ namespace EMLConverterWizard
 		{
 			try
 			{
-				string OutlookItemPath = this.cea70724068322cbc6be9108777d5b610.Text.ToString() + @"\" + c547d272cd9ffb8ecbe637b6580e7c445;
+				string OutlookItemPath = this.cea70724068322cbc6be9108777d5b610.Text + @"\" + c547d272cd9ffb8ecbe637b6580e7c445;
 				cec476da94c4d65b941fdc773146d1a21 = OutlookItemPath;
 
 				// The Exchange folder must exist before walk mode 11 runs. The full path is also
@@ -592,7 +588,7 @@ namespace EMLConverterWizard
 				resultMessage += "Please verify the path, " + cea70724068322cbc6be9108777d5b610.Text.Trim();
 
 				CloseLogFile();
-				DialogResult popUI = TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
+				TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
 				if(caec23c48f31ed60339c3d1d149636fa5 == true)
 				{
 					resultMessage = "It is recommended to manually analyze each converted item using MFCMAPI or Outlook for any missing attachment or corruption.";
@@ -601,7 +597,7 @@ namespace EMLConverterWizard
 			}
 			catch(System.Exception ex)
 			{
-				DialogResult popUI = System.Windows.Forms.MessageBox.Show(ex.Message);
+				System.Windows.Forms.MessageBox.Show(ex.Message);
 				CloseLogFile();
             }
 		}
@@ -630,16 +626,15 @@ namespace EMLConverterWizard
 				int pos = cea70724068322cbc6be9108777d5b610.Text.LastIndexOf('\\');
 				if (pos != -1)
 				{
-					pstPath = cea70724068322cbc6be9108777d5b610.Text.Substring(0);
-                    pstPath = pstPath.Remove((pos + 1));
+					pstPath = cea70724068322cbc6be9108777d5b610.Text.Remove(pos + 1);
                 }
 
 				CloseLogFile();
-				DialogResult popUI = TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
+				TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
 				if(caec23c48f31ed60339c3d1d149636fa5 == true)
 				{
 				    resultMessage = "It is recommended to manually analyze each converted item using MFCMAPI or Outlook for any missing attachment or corruption.";
-				    popUI = TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
+				    TopMostMessageBox.Show(resultMessage, c62a4c0b0f507e4c2de5efff120aec37d);
 				}
 
 				if(Directory.Exists(pstPath))
@@ -650,7 +645,7 @@ namespace EMLConverterWizard
 			catch(System.Exception ex)
 			{
 				if (c7ff845c2b78623ebb7bf802952a6a57b != null) c7ff845c2b78623ebb7bf802952a6a57b.Dispose();
-				DialogResult popUI = System.Windows.Forms.MessageBox.Show(ex.Message);
+				System.Windows.Forms.MessageBox.Show(ex.Message);
 				CloseLogFile();
             }
 		}

@@ -12,8 +12,7 @@ namespace EMLConverterWizard
         {
             public static DialogResult Show(string strMessage, string strCaption, MessageBoxButtons buttons = MessageBoxButtons.OK)
             {
-                DialogResult dResult = MessageBox.Show(strMessage, strCaption, buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
-                return dResult;
+                return MessageBox.Show(strMessage, strCaption, buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
             }
         }
     }
